@@ -13,8 +13,8 @@ namespace ObreRenUpdater
             {
                 Console.WriteLine("The Dawn of the Tiberium Age Launcher Updater");
                 Console.WriteLine("Written by Morgan Hale" + Environment.NewLine);
-                // StartupPath has no trailing separator, hence the appended backslash.
-                string currentDir = System.Windows.Forms.Application.StartupPath + "\\";
+                // StartupPath has no trailing separator, hence the appended platform separator.
+                string currentDir = System.Windows.Forms.Application.StartupPath + System.IO.Path.DirectorySeparatorChar;
                 Console.WriteLine("Current directory: " + currentDir);
                 Console.WriteLine("Checking if an updated version of the launcher exists..");
                 if (System.IO.File.Exists(currentDir + "Launcher.exe_u"))

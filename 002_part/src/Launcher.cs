@@ -16,7 +16,7 @@ public sealed class StringLists
     public List<List<string>> Groups = new List<List<string>>();
 }
 
-public static class ItemRegistry
+public static partial class ItemRegistry
 {
     public static List<RegistryItem> Items = new List<RegistryItem>();
 }
@@ -30,6 +30,11 @@ public sealed partial class RegistryItem
 
     public RegistryItem()
     {
+    }
+
+    public void SetName(string name)
+    {
+        Name = name;
     }
 
     private string urlOrFile;
@@ -73,6 +78,16 @@ internal sealed class AppState
         HighlightColor = Color.FromArgb(52, 220, 52);
         PeakColor = Color.Lime;
     }
+
+    /// <summary>
+    /// Fills DownloadQueue with the two optional downloads, which MainForm looks up by label.
+    /// </summary>
+    public static void cf()
+    {
+        // Their addresses and progress labels, and the mirror lists, are hidden with no id: left empty.
+        DownloadQueue.Add(new FileDownload(string.Empty, ResourceStrings.DecodeString(1333258156), ResourceStrings.DecodeString(1333258062), string.Empty, ResourceStrings.DecodeString(1333250667)));
+        DownloadQueue.Add(new FileDownload(string.Empty, ResourceStrings.DecodeString(1333258099), ResourceStrings.DecodeString(1333258003), string.Empty, ResourceStrings.DecodeString(1333250977)));
+    }
 }
 
 public sealed partial class FileDownload
@@ -106,6 +121,65 @@ public sealed partial class FileDownload
         SetProgressLabel(progressLabel);
         SetTemporaryFilePath(temporaryFilePath);
     }
+
+    public void SetUrlForResource(string urlForResource)
+    {
+        URLForResource = urlForResource;
+    }
+
+    public void SetDownloadTarget(string downloadTarget)
+    {
+        DownloadTarget = downloadTarget;
+    }
+
+    public void SetLabelForDownloader(string labelForDownloader)
+    {
+        LabelForDownloader = labelForDownloader;
+    }
+
+    public void SetProgressLabel(string progressLabel)
+    {
+        ProgressLabel = progressLabel;
+    }
+
+    public void SetTemporaryFilePath(string temporaryFilePath)
+    {
+        TemporaryFilePath = temporaryFilePath;
+    }
+
+    /// <summary>
+    /// True while any job in the queue is running.
+    /// </summary>
+    public static bool pf()
+    {
+        foreach (FileDownload download in AppState.DownloadQueue)
+        {
+            if (download.Completed)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// The index in the queue of the job with this label, or -1.
+    /// </summary>
+    public static int cp(string labelForDownloader)
+    {
+        return AppState.DownloadQueue.FindIndex(download => download.LabelForDownloader == labelForDownloader);
+    }
+
+    /// <summary>
+    /// Marks the job running and downloads its resource into its temporary file; the completion
+    /// handlers move that file to its target and clear Completed again.
+    /// </summary>
+    public void cp()
+    {
+        Completed = true;
+        Client.DownloadFileAsync(new Uri(URLForResource), AppState.AppFolder + TemporaryFilePath);
+    }
 }
 
 internal sealed class Settings
@@ -124,7 +198,7 @@ internal sealed class Settings
         string iniPath = AppState.AppFolder + ResourceStrings.DecodeString(1333256536);
         if (!File.Exists(iniPath))
         {
-            ModUserIniFile = new IniFile(iniPath, Resources2.Text2(), Encoding.GetEncoding(ResourceStrings.DecodeString(1333257319)));
+            ModUserIniFile = new IniFile(iniPath, Resources2.Text2, Encoding.GetEncoding(ResourceStrings.DecodeString(1333257319)));
         }
         else
         {
@@ -352,6 +426,16 @@ internal sealed class Settings
     }
 }
 
+internal enum ScreenSize
+{
+    Undetermined,
+    Auto,
+    EightHundredAndUp,
+    TenTwentyFourAndUp,
+    TwelveEightyAndUp,
+    UnexpectedContent
+}
+
 internal static class EditionManager
 {
     public static ScreenSize DetectEdition()
@@ -373,15 +457,15 @@ internal static class EditionManager
         {
             return ScreenSize.Auto;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes5())))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes5)))
         {
             return ScreenSize.EightHundredAndUp;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes6())))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes6)))
         {
             return ScreenSize.TenTwentyFourAndUp;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes4())))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes4)))
         {
             return ScreenSize.TwelveEightyAndUp;
         }
@@ -401,13 +485,13 @@ internal static class EditionManager
             switch (screenSize)
             {
                 case ScreenSize.EightHundredAndUp:
-                    newUIScalingFileContent = Resources2.Bytes5();
+                    newUIScalingFileContent = Resources2.Bytes5;
                     break;
                 case ScreenSize.TenTwentyFourAndUp:
-                    newUIScalingFileContent = Resources2.Bytes6();
+                    newUIScalingFileContent = Resources2.Bytes6;
                     break;
                 case ScreenSize.TwelveEightyAndUp:
-                    newUIScalingFileContent = Resources2.Bytes4();
+                    newUIScalingFileContent = Resources2.Bytes4;
                     break;
             }
 
@@ -432,7 +516,7 @@ internal static class EditionManager
 
     public static void CreateConfigFile()
     {
-        File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333256536), Resources2.Text2());
+        File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333256536), Resources2.Text2);
     }
 }
 
@@ -559,10 +643,6 @@ public sealed class IniReader
             CurrentLine = CurrentLine.Remove(CurrentLine.IndexOf(ResourceStrings.DecodeString(1333257251)));
         }
 
-        if (IniStreamReader.EndOfStream)
-        {
-            Close();
-        }
     }
 
     public string GetValue()
@@ -732,6 +812,14 @@ public struct ProcessBasicInformation
             return null;
         }
     }
+}
+
+internal enum IniEscapeType
+{
+    ZeroOne,
+    TrueFalse,
+    YesNo,
+    OnOff
 }
 
 internal sealed partial class IniSection
@@ -931,7 +1019,7 @@ internal sealed partial class IniSection
                 SplitOffComment(ref text);
                 // Parsing uses the invariant culture, so a comma decimal such as "0,5" falls back
                 // to the default.
-                double number = Convert.ToDouble(text, CultureInfo.InvariantCulture);
+                double number = double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
                 return number;
             }
             catch
@@ -1057,6 +1145,11 @@ internal sealed partial class IniSection
     private sealed partial class KeyMatcher
     {
         public string key;
+
+        public bool Matches(string candidate)
+        {
+            return candidate.ToLower().Equals(key.ToLower());
+        }
     }
 }
 
@@ -1104,6 +1197,9 @@ internal sealed partial class IniFile
 
     public IniFile(string filename, string containedFileContent, bool ignoreCasing, IniEscapeType escape, bool overrideCommentsInBrackets, Encoding containedEncoding)
     {
+        SetReadOnly(ignoreCasing);
+        SetAutoCreate(overrideCommentsInBrackets);
+        SetStorageMode(escape);
         ModUserIniFilePath = filename;
         FileEncoding = containedEncoding;
         byte[] contentBytes = Encoding.ASCII.GetBytes(containedFileContent);
@@ -1682,10 +1778,20 @@ internal sealed partial class IniFile
     private sealed partial class SectionMatcher
     {
         public string sectionName;
+
+        public bool Matches(IniSection section)
+        {
+            return section.GetSectionName().ToLower().Equals(sectionName.ToLower());
+        }
     }
 
     private sealed partial class SectionFinder
     {
         public string targetName;
+
+        public bool Matches(IniSection section)
+        {
+            return section.GetSectionName().ToLower().Equals(targetName.ToLower());
+        }
     }
 }

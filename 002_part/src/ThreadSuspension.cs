@@ -8,6 +8,12 @@ using System.Runtime.InteropServices;
 /// </summary>
 public static partial class ThreadSuspension
 {
+    [Flags]
+    public enum ThreadAccess : int
+    {
+        SUSPEND_RESUME = 0x0002
+    }
+
     [DllImport("kernel32.dll")]
     private static extern IntPtr OpenThread(ThreadAccess dwDesiredAccess, [MarshalAs(UnmanagedType.Bool)]bool bInheritHandle, UInt32 dwThreadId);
     [DllImport("kernel32.dll")]
