@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+// The launcher's manifest, hashing, resolution and layout rules, and its message dialog.
+public class LauncherTests : IDisposable
+{
+    private readonly string file = Path.GetTempFileName();
+
+    public void Dispose()
+    {
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void ManifestEntryHoldsHashAndSize()
+    {
+        KeyValueItem entry = FileUtils.ParseEntry("maps\\desert.map", "5d41402abc4b2a76b9719d911017c592,42");
+
+        Assert.Equal("maps\\desert.map", entry.GetName());
+        Assert.Equal("5d41402abc4b2a76b9719d911017c592", entry.GetLabel());
+        Assert.Equal(42, entry.GetPosition());
+    }
+
+    [Fact]
+    public void HashFileGivesLowercaseHexMd5OrFileNotFound()
+    {
+        File.WriteAllText(file, "abc");
+
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", HashUtils.HashFile(file));
+        Assert.Equal("FILE_NOT_FOUND", HashUtils.HashFile(file + ".missing"));
+    }
+
+    [Fact]
+    public void ResolutionsSortByWidthThenHeight()
+    {
+        List<PairKey> resolutions = new List<PairKey> { new PairKey(1024, 768), new PairKey(800, 600), new PairKey(1024, 600) };
+        resolutions.Sort();
+
+        Assert.Equal("800 x 600|1024 x 600|1024 x 768", string.Join("|", resolutions));
+    }
+
+    [Fact]
+    public void EditionIsDetectedFromTheLayoutFile()
+    {
+        Assert.Equal(ScreenSize.Undetermined, EditionManager.DetectEditionFromFile(file + ".missing"));
+        File.WriteAllBytes(file, Resources2.Bytes5);
+        Assert.Equal(ScreenSize.EightHundredAndUp, EditionManager.DetectEditionFromFile(file));
+        File.WriteAllBytes(file, Resources2.Bytes6);
+        Assert.Equal(ScreenSize.TenTwentyFourAndUp, EditionManager.DetectEditionFromFile(file));
+        File.WriteAllBytes(file, Resources2.Bytes4);
+        Assert.Equal(ScreenSize.TwelveEightyAndUp, EditionManager.DetectEditionFromFile(file));
+        File.WriteAllText(file, "other");
+        Assert.Equal(ScreenSize.UnexpectedContent, EditionManager.DetectEditionFromFile(file));
+    }
+
+    private static DialogResult Answer(bool accept)
+    {
+        using (MessageDialog dialog = new MessageDialog(90, 450, "Really?", "Question", MessageBoxButtons.YesNo))
+        {
+            dialog.Shown += (sender, e) => ((Button)(accept ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
+            return dialog.ShowDialog();
+        }
+    }
+
+    [Fact]
+    public void YesNoDialogAnswersOkForYesAndCancelForNo()
+    {
+        Assert.Equal(DialogResult.OK, Answer(true));
+        Assert.Equal(DialogResult.Cancel, Answer(false));
+    }
+}
