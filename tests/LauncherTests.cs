@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -54,6 +55,30 @@ public class LauncherTests : IDisposable
         Assert.Equal(ScreenSize.TwelveEightyAndUp, EditionManager.DetectEditionFromFile(file));
         File.WriteAllText(file, "other");
         Assert.Equal(ScreenSize.UnexpectedContent, EditionManager.DetectEditionFromFile(file));
+    }
+
+    [Fact]
+    public void DownloadJobFetchesIntoItsTemporaryFileWhileMarkedRunning()
+    {
+        // The jobs' real addresses are hidden, so the job is pointed at a local file.
+        AppState.DownloadQueue.Clear();
+        AppState.cf();
+        FileDownload job = AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258003))];
+        Assert.False(FileDownload.pf());
+        File.WriteAllText(file, "credits");
+        job.SetUrlForResource(new Uri(file).AbsoluteUri);
+        ManualResetEvent done = new ManualResetEvent(false);
+        bool runningWhenDone = false;
+        job.Client.DownloadFileCompleted += (sender, e) => { runningWhenDone = FileDownload.pf(); job.Completed = false; done.Set(); };
+
+        job.cp();
+
+        Assert.True(done.WaitOne(10000));
+        Assert.True(runningWhenDone);
+        Assert.False(FileDownload.pf());
+        string temporary = AppState.AppFolder + ResourceStrings.DecodeString(1333250977);
+        Assert.Equal("credits", File.ReadAllText(temporary));
+        File.Delete(temporary);
     }
 
     private static DialogResult Answer(bool accept)
