@@ -24,8 +24,8 @@ namespace ObreRenUpdater
                     {
                         try
                         {
-                            // Kill does not wait for exit, so the delete below may still find the
-                            // file locked.
+                            // Each kill waits for the process to exit, so the delete below doesn't
+                            // find the file still locked.
                             Process[] procs = Process.GetProcessesByName("Launcher");
                             if (procs.GetLength(0) > 0)
                             {
@@ -34,10 +34,14 @@ namespace ObreRenUpdater
                                     // Only processes whose product name matches are killed, since
                                     // "Launcher" is a generic process name other programs may
                                     // share. MainModule can throw for processes of another bitness
-                                    // or owner, which ends the loop via the catch below.
-                                    if (procs[i].MainModule.FileVersionInfo.ProductName.Contains("The Dawn of the Tiberium Age"))
+                                    // or owner; such a process, or one with no product name, is
+                                    // skipped.
+                                    string productName = null;
+                                    try { productName = procs[i].MainModule.FileVersionInfo.ProductName; } catch { }
+                                    if (productName != null && productName.Contains("The Dawn of the Tiberium Age"))
                                     {
                                         procs[i].Kill();
+                                        procs[i].WaitForExit();
                                         Console.WriteLine("Launcher terminated, proceeding..");
                                     }
                                 }
@@ -57,6 +61,7 @@ namespace ObreRenUpdater
                                 for (int i = 0; i < procs.GetLength(0); i++)
                                 {
                                     procs[i].Kill();
+                                    procs[i].WaitForExit();
                                     Console.WriteLine("Launcher terminated, proceeding..");
                                 }
                             }
