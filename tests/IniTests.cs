@@ -104,4 +104,18 @@ public class IniTests : IDisposable
 
         Assert.Contains(File.ReadAllLines(file), line => line.StartsWith("Width"));
     }
+
+    [Fact]
+    public void NewKeyIsSavedUnderItsHeaderWhenTheSectionHoldsNoKeys()
+    {
+        // The stand-in's markers: a header "1333256964Display1333255585" names the section
+        // "333256964Display", and "1333256972" is the separator.
+        File.WriteAllLines(file, new[] { "1333256964General1333255585", "Name=x", "1333256964Display1333255585" });
+        IniFile ini = new IniFile(file, Encoding.UTF8);
+        ini.SetString("333256964Display", "Width", "800");
+        Assert.True(ini.Save());
+
+        string[] lines = File.ReadAllLines(file);
+        Assert.Equal("Width1333256972800", lines[Array.IndexOf(lines, "1333256964Display1333255585") + 1]);
+    }
 }

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Net;
+using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -32,6 +36,29 @@ public class LauncherTests : IDisposable
 
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", HashUtils.HashFile(file));
         Assert.Equal("FILE_NOT_FOUND", HashUtils.HashFile(file + ".missing"));
+    }
+
+    [Fact]
+    public void ManifestHashIsTakenWhileAnotherProgramReadsTheFile()
+    {
+        string name = "hash-" + Guid.NewGuid().ToString("N");
+        File.WriteAllText(AppState.AppFolder + name, "abc");
+        using (new FileStream(AppState.AppFolder + name, FileMode.Open, FileAccess.Read, FileShare.Read))
+        {
+            Assert.Equal("14418015260210791762141506312540225127114", FileUtils.TryComputeFileHash(name));
+        }
+        File.Delete(AppState.AppFolder + name);
+    }
+
+    [Fact]
+    public void MoveRetryThrowsWhenTheTargetExistsInsteadOfRetryingForever()
+    {
+        File.WriteAllText(file + ".new", "new");
+        Task move = Task.Run(() => FileUtils.MoveFileRetry(file + ".new", file));
+
+        Assert.Throws<AggregateException>(() => move.Wait(10000));
+        Assert.IsType<IOException>(move.Exception.InnerException);
+        File.Delete(file + ".new");
     }
 
     [Fact]
@@ -79,6 +106,26 @@ public class LauncherTests : IDisposable
         string temporary = AppState.AppFolder + ResourceStrings.DecodeString(1333250977);
         Assert.Equal("credits", File.ReadAllText(temporary));
         File.Delete(temporary);
+    }
+
+    [Fact]
+    public void FailedOrCancelledOptionalDownloadIsNotMarkedInstalled()
+    {
+        // The form's own completion handlers, called as the jobs' clients call them when a download fails.
+        using (MainForm form = new MainForm(false))
+        {
+            BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            MethodInfo changesCompleted = typeof(MainForm).GetMethod("ChangesDownload_Completed", own);
+            MethodInfo creditsCompleted = typeof(MainForm).GetMethod("CreditsDownload_Completed", own);
+            AsyncCompletedEventArgs failed = new AsyncCompletedEventArgs(new WebException("unreachable"), false, null);
+
+            changesCompleted.Invoke(form, new object[] { null, failed });
+            changesCompleted.Invoke(form, new object[] { null, new AsyncCompletedEventArgs(null, true, null) });
+            creditsCompleted.Invoke(form, new object[] { null, failed });
+
+            Assert.True(((Button)typeof(MainForm).GetField("changesButton", own).GetValue(form)).Enabled);
+            Assert.True(((Button)typeof(MainForm).GetField("creditsButton", own).GetValue(form)).Enabled);
+        }
     }
 
     private static DialogResult Answer(bool accept)

@@ -12,6 +12,7 @@ internal sealed class DisplayDevices
     private DeviceMode GetMode(int index, int modeNum)
     {
         DeviceMode DevMode = new DeviceMode();
+        DevMode.StructSize = (short)Marshal.SizeOf(typeof(DeviceMode));
         string deviceNameA = GetDeviceNameByIndex(index);
 
         EnumDisplaySettings(deviceNameA, modeNum, ref DevMode);
@@ -39,6 +40,7 @@ internal sealed class DisplayDevices
     {
         List<DeviceMode> devices = new List<DeviceMode>();
         DeviceMode devMode = new DeviceMode();
+        devMode.StructSize = (short)Marshal.SizeOf(typeof(DeviceMode));
 
         for (int count = 0; EnumDisplaySettings(null, count, ref devMode); count++)
             devices.Add(devMode);

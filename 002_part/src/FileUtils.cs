@@ -25,7 +25,7 @@ public static class FileUtils
         MD5 HASH = MD5.Create();
 
         HASH.Initialize();
-        using (System.IO.FileStream stream = new System.IO.FileStream(AppState.AppFolder + filename, System.IO.FileMode.Open))
+        using (System.IO.FileStream stream = new System.IO.FileStream(AppState.AppFolder + filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             HASH.ComputeHash(stream);
 
         StringBuilder builder = new StringBuilder();
@@ -65,9 +65,9 @@ public static class FileUtils
                 System.IO.File.Move(FileName, DestFile);
                 break;
             }
-            catch
+            catch (System.IO.IOException ex) when (ex.HResult == unchecked((int)0x80070020))
             {
-                continue; // File still locked
+                continue; // File still locked (sharing violation); any other error is thrown
             }
         }
     }

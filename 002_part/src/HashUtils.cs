@@ -13,11 +13,11 @@ public static class HashUtils
 	string result = null;
 	try {
 	  // FileShare.ReadWrite allows hashing a file another process holds open for writing.
-	  FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-	  MD5 md5 = new MD5CryptoServiceProvider();
-	  byte[] hash = md5.ComputeHash(stream);
-	  stream.Close();
-	  result = ToHex(hash);
+	  using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
+		MD5 md5 = new MD5CryptoServiceProvider();
+		byte[] hash = md5.ComputeHash(stream);
+		result = ToHex(hash);
+	  }
 	} catch (Exception ex) {
 	  // Other exceptions leave result null.
 	  if (ex is FileNotFoundException || ex is DirectoryNotFoundException) {

@@ -1511,9 +1511,10 @@ internal sealed partial class IniFile
     private int LastSectionWithCorrectCase(List<string> lines, string section)
     {
         // Returns the index of the last line in the section that holds the separator and doesn't
-        // start with the comment marker, or -1 if the section is absent. For the file's last
-        // section the search starts from the final line.
+        // start with the comment marker, the header's index if there is none, or -1 if the section
+        // is absent. For the file's last section the search starts from the final line.
         int currentLine = lines.Count - 1;
+        int headerLine = 0;
         bool sectionToParse = false;
         bool letIt = false;
         for (int i = 0; i < lines.Count; i++)
@@ -1525,6 +1526,11 @@ internal sealed partial class IniFile
                 currentsection = line.Substring(1, line.IndexOf(ResourceStrings.DecodeString(1333255585)) - 1);
                 letIt = sectionToParse;
                 sectionToParse = currentsection.ToLower().Equals(section.ToLower());
+                if (sectionToParse)
+                {
+                    headerLine = i;
+                }
+
                 if (letIt && !sectionToParse)
                 {
                     currentLine = i - 1;
@@ -1538,7 +1544,7 @@ internal sealed partial class IniFile
             return -1;
         }
 
-        while (currentLine > 0 && (!lines[currentLine].Contains(ResourceStrings.DecodeString(1333256972)) || lines[currentLine].StartsWith(ResourceStrings.DecodeString(1333257251))))
+        while (currentLine > headerLine && (!lines[currentLine].Contains(ResourceStrings.DecodeString(1333256972)) || lines[currentLine].StartsWith(ResourceStrings.DecodeString(1333257251))))
         {
             currentLine--;
         }

@@ -30,9 +30,9 @@ public sealed class MainForm : Form
 					{
 						try
 						{
-							if (!processes[0].Responding)
+							if (!processes[i].Responding)
 							{
-								processes[0].Kill();
+								processes[i].Kill();
 							}
 							else
 							{
@@ -1406,14 +1406,17 @@ public sealed class MainForm : Form
 
 	private void ChangesDownload_Completed(object sender, AsyncCompletedEventArgs e)
 	{
-		this.SetStatusText(ResourceStrings.DecodeString(1333250573));
-		this.SetWindowTitle(ResourceStrings.DecodeString(1333249379));
-		this.changesButton.Text = ResourceStrings.DecodeString(1333263682);
-		this.changesButton.Enabled = false;
+		if (!e.Cancelled && e.Error == null)
+		{
+			this.SetStatusText(ResourceStrings.DecodeString(1333250573));
+			this.SetWindowTitle(ResourceStrings.DecodeString(1333249379));
+			this.changesButton.Text = ResourceStrings.DecodeString(1333263682);
+			this.changesButton.Enabled = false;
+			this.scale = 0.5;
+			File.Move(AppState.AppFolder + ResourceStrings.DecodeString(1333250667), AppState.AppFolder + ResourceStrings.DecodeString(1333258156));
+		}
 		this.changesButton.Visible = true;
 		this.changesBar.Visible = false;
-		this.scale = 0.5;
-		File.Move(AppState.AppFolder + ResourceStrings.DecodeString(1333250667), AppState.AppFolder + ResourceStrings.DecodeString(1333258156));
 		AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258062))].Completed = false;
 		if (!this.updateInProgress)
 		{
@@ -1447,7 +1450,7 @@ public sealed class MainForm : Form
 
 	private void CreditsDownload_Completed(object sender, AsyncCompletedEventArgs e)
 	{
-		if (!e.Cancelled)
+		if (!e.Cancelled && e.Error == null)
 		{
 			this.creditsButton.Text = ResourceStrings.DecodeString(1333263682);
 			this.creditsButton.Enabled = false;

@@ -20,6 +20,8 @@ public static partial class ThreadSuspension
     private static extern UInt32 SuspendThread(IntPtr hThread);
     [DllImport("kernel32.dll")]
     private static extern Int32 ResumeThread(IntPtr hThread);
+    [DllImport("kernel32.dll")]
+    private static extern bool CloseHandle(IntPtr hObject);
 
     /// <summary>
     /// Suspends Dwarf Fortress (by suspending all threads); call ResumeProcessThreads to
@@ -39,9 +41,10 @@ public static partial class ThreadSuspension
             IntPtr open = OpenThread(ThreadAccess.SUSPEND_RESUME, false, (UInt32)thread.Id);
 
             if (open == IntPtr.Zero)
-                break;
+                continue;
 
             SuspendThread(open);
+            CloseHandle(open);
         }
     }
 
@@ -62,9 +65,10 @@ public static partial class ThreadSuspension
             IntPtr open = OpenThread(ThreadAccess.SUSPEND_RESUME, false, (UInt32)thread.Id);
 
             if (open == IntPtr.Zero)
-                break;
+                continue;
 
             ResumeThread(open);
+            CloseHandle(open);
         }
     }
 }
