@@ -74,11 +74,11 @@ public class LauncherTests : IDisposable
     public void EditionIsDetectedFromTheLayoutFile()
     {
         Assert.Equal(ScreenSize.Undetermined, EditionManager.DetectEditionFromFile(file + ".missing"));
-        File.WriteAllBytes(file, Resources2.Bytes5);
+        File.WriteAllBytes(file, Resources.Layout800);
         Assert.Equal(ScreenSize.EightHundredAndUp, EditionManager.DetectEditionFromFile(file));
-        File.WriteAllBytes(file, Resources2.Bytes6);
+        File.WriteAllBytes(file, Resources.Layout1024);
         Assert.Equal(ScreenSize.TenTwentyFourAndUp, EditionManager.DetectEditionFromFile(file));
-        File.WriteAllBytes(file, Resources2.Bytes4);
+        File.WriteAllBytes(file, Resources.Layout1280);
         Assert.Equal(ScreenSize.TwelveEightyAndUp, EditionManager.DetectEditionFromFile(file));
         File.WriteAllText(file, "other");
         Assert.Equal(ScreenSize.UnexpectedContent, EditionManager.DetectEditionFromFile(file));

@@ -198,7 +198,7 @@ internal sealed class Settings
         string iniPath = AppState.AppFolder + ResourceStrings.DecodeString(1333256536);
         if (!File.Exists(iniPath))
         {
-            ModUserIniFile = new IniFile(iniPath, Resources2.Text2, Encoding.GetEncoding(ResourceStrings.DecodeString(1333257319)));
+            ModUserIniFile = new IniFile(iniPath, Resources.SettingsTemplate, Encoding.GetEncoding(ResourceStrings.DecodeString(1333257319)));
         }
         else
         {
@@ -457,15 +457,15 @@ internal static class EditionManager
         {
             return ScreenSize.Auto;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes5)))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources.Layout800)))
         {
             return ScreenSize.EightHundredAndUp;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes6)))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources.Layout1024)))
         {
             return ScreenSize.TenTwentyFourAndUp;
         }
-        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources2.Bytes4)))
+        else if (fileContentChecksum.Equals(HashUtils.HashBytes(Resources.Layout1280)))
         {
             return ScreenSize.TwelveEightyAndUp;
         }
@@ -485,13 +485,13 @@ internal static class EditionManager
             switch (screenSize)
             {
                 case ScreenSize.EightHundredAndUp:
-                    newUIScalingFileContent = Resources2.Bytes5;
+                    newUIScalingFileContent = Resources.Layout800;
                     break;
                 case ScreenSize.TenTwentyFourAndUp:
-                    newUIScalingFileContent = Resources2.Bytes6;
+                    newUIScalingFileContent = Resources.Layout1024;
                     break;
                 case ScreenSize.TwelveEightyAndUp:
-                    newUIScalingFileContent = Resources2.Bytes4;
+                    newUIScalingFileContent = Resources.Layout1280;
                     break;
             }
 
@@ -516,7 +516,7 @@ internal static class EditionManager
 
     public static void CreateConfigFile()
     {
-        File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333256536), Resources2.Text2);
+        File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333256536), Resources.SettingsTemplate);
     }
 }
 

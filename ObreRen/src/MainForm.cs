@@ -50,7 +50,7 @@ public sealed class MainForm : Form
 			}
 		}
 		this.InitializeComponent();
-		this.hoverSound = new SoundPlayer(Resources2.Stream1);
+		this.hoverSound = new SoundPlayer(Resources.HoverSound);
 		MainForm.WriteLog(ResourceStrings.DecodeString(1333259793) + Environment.OSVersion.VersionString);
 		if (Environment.OSVersion.Platform == PlatformID.Win32NT && !Environment.OSVersion.VersionString.Contains(ResourceStrings.DecodeString(1333259784)))
 		{
@@ -1111,7 +1111,7 @@ public sealed class MainForm : Form
 		}
 		if (!File.Exists(AppState.AppFolder + ResourceStrings.DecodeString(1333248710)))
 		{
-			File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333248710), Resources2.Bytes1);
+			File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333248710), Resources.Bytes1);
 		}
 		this.LaunchGame(false);
 	}
@@ -1158,7 +1158,7 @@ public sealed class MainForm : Form
 		{
 			if (!File.Exists(AppState.AppFolder + ResourceStrings.DecodeString(1333259927)))
 			{
-				File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333259927), Resources2.Bytes2);
+				File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333259927), Resources.Bytes2);
 			}
 		}
 		else
@@ -1169,7 +1169,7 @@ public sealed class MainForm : Form
 		{
 			if (!File.Exists(AppState.AppFolder + ResourceStrings.DecodeString(1333263555)))
 			{
-				File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333263555), Resources2.Bytes3);
+				File.WriteAllBytes(AppState.AppFolder + ResourceStrings.DecodeString(1333263555), Resources.Bytes3);
 			}
 		}
 		else
@@ -1182,7 +1182,7 @@ public sealed class MainForm : Form
 	private void UpdateButton_Click(object sender, EventArgs e)
 	{
 		this.ResetButtonImages();
-		this.updateButton.BackgroundImage = Resources2.Picture22;
+		this.updateButton.BackgroundImage = Resources.UpdateButtonHoverImage;
 		if (!this.updateInProgress && !this.isChecking)
 		{
 			if (this.gameFound)
@@ -1213,7 +1213,7 @@ public sealed class MainForm : Form
 	private void HelpButton_Click(object sender, EventArgs e)
 	{
 		this.ResetButtonImages();
-		this.helpButton.BackgroundImage = Resources2.Picture22;
+		this.helpButton.BackgroundImage = Resources.UpdateButtonHoverImage;
 		if (!this.updateInProgress && !FileDownload.pf())
 		{
 			HelpForm helpForm = new HelpForm();
@@ -1295,12 +1295,12 @@ public sealed class MainForm : Form
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333251922));
 						File.Delete(AppState.AppFolder + ResourceStrings.DecodeString(1333251939));
-						File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333251939), Resources2.Text1);
+						File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333251939), Resources.Text1);
 					}
 					else
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333252003));
-						File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333251939), Resources2.Text1);
+						File.WriteAllText(AppState.AppFolder + ResourceStrings.DecodeString(1333251939), Resources.Text1);
 					}
 				}
 				process.Start();
@@ -1427,7 +1427,7 @@ public sealed class MainForm : Form
 	private void CreditsButton_Click(object sender, EventArgs e)
 	{
 		this.ResetButtonImages();
-		this.creditsButton.BackgroundImage = Resources2.Picture19;
+		this.creditsButton.BackgroundImage = Resources.ChangesButtonHoverImage;
 		DialogResult dialogResult = new MessageDialog(170, 450, ResourceStrings.DecodeString(1333250628) + '\n' + '\n' + ResourceStrings.DecodeString(1333250791) + '\n' + ResourceStrings.DecodeString(1333250836) + '\n' + '\n' + ResourceStrings.DecodeString(1333250447), ResourceStrings.DecodeString(1333250528), MessageBoxButtons.YesNo).ShowDialog();
 		if (dialogResult == DialogResult.OK)
 		{
@@ -1508,115 +1508,115 @@ public sealed class MainForm : Form
 
 	private void ResetButtonImages()
 	{
-		this.startButton.BackgroundImage = Resources2.Picture13;
-		this.watchButton.BackgroundImage = Resources2.Picture7;
-		this.exitButton.BackgroundImage = Resources2.Picture4;
-		this.updateButton.BackgroundImage = Resources2.Picture21;
-		this.helpButton.BackgroundImage = Resources2.Picture21;
-		this.changesButton.BackgroundImage = Resources2.Picture18;
-		this.creditsButton.BackgroundImage = Resources2.Picture18;
+		this.startButton.BackgroundImage = Resources.StartButtonImage;
+		this.watchButton.BackgroundImage = Resources.WatchButtonImage;
+		this.exitButton.BackgroundImage = Resources.ExitButtonImage;
+		this.updateButton.BackgroundImage = Resources.UpdateButtonImage;
+		this.helpButton.BackgroundImage = Resources.UpdateButtonImage;
+		this.changesButton.BackgroundImage = Resources.ChangesButtonImage;
+		this.creditsButton.BackgroundImage = Resources.ChangesButtonImage;
 	}
 
 	private void UpdateButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.updateButton.BackgroundImage = Resources2.Picture22;
+		this.updateButton.BackgroundImage = Resources.UpdateButtonHoverImage;
 		this.updateButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void UpdateButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.updateButton.BackgroundImage = Resources2.Picture21;
+		this.updateButton.BackgroundImage = Resources.UpdateButtonImage;
 		this.updateButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void HelpButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.helpButton.BackgroundImage = Resources2.Picture22;
+		this.helpButton.BackgroundImage = Resources.UpdateButtonHoverImage;
 		this.helpButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void HelpButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.helpButton.BackgroundImage = Resources2.Picture21;
+		this.helpButton.BackgroundImage = Resources.UpdateButtonImage;
 		this.helpButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void WatchButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.watchButton.BackgroundImage = Resources2.Picture8;
+		this.watchButton.BackgroundImage = Resources.WatchButtonHoverImage;
 		this.watchButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void WatchButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.watchButton.BackgroundImage = Resources2.Picture7;
+		this.watchButton.BackgroundImage = Resources.WatchButtonImage;
 		this.watchButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void ExitButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.exitButton.BackgroundImage = Resources2.Picture5;
+		this.exitButton.BackgroundImage = Resources.ExitButtonHoverImage;
 		this.exitButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void ExitButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.exitButton.BackgroundImage = Resources2.Picture4;
+		this.exitButton.BackgroundImage = Resources.ExitButtonImage;
 		this.exitButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void StartButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.startButton.BackgroundImage = Resources2.Picture14;
+		this.startButton.BackgroundImage = Resources.StartButtonHoverImage;
 		this.startButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void StartButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.startButton.BackgroundImage = Resources2.Picture13;
+		this.startButton.BackgroundImage = Resources.StartButtonImage;
 		this.startButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void ChangesButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.changesButton.BackgroundImage = Resources2.Picture19;
+		this.changesButton.BackgroundImage = Resources.ChangesButtonHoverImage;
 		this.changesButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void ChangesButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.changesButton.BackgroundImage = Resources2.Picture18;
+		this.changesButton.BackgroundImage = Resources.ChangesButtonImage;
 		this.changesButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void CreditsButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.creditsButton.BackgroundImage = Resources2.Picture19;
+		this.creditsButton.BackgroundImage = Resources.ChangesButtonHoverImage;
 		this.creditsButton.ForeColor = AppState.HighlightColor;
 		this.hoverSound.Play();
 	}
 
 	private void CreditsButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.creditsButton.BackgroundImage = Resources2.Picture18;
+		this.creditsButton.BackgroundImage = Resources.ChangesButtonImage;
 		this.creditsButton.ForeColor = AppState.SuccessColor;
 	}
 
 	private void MinimizeButton_MouseEnter(object sender, EventArgs e)
 	{
-		this.minimizeButton.BackgroundImage = Resources2.Picture17;
+		this.minimizeButton.BackgroundImage = Resources.MinimizeButtonHoverImage;
 		this.hoverSound.Play();
 	}
 
 	private void MinimizeButton_MouseLeave(object sender, EventArgs e)
 	{
-		this.minimizeButton.BackgroundImage = Resources2.Picture16;
+		this.minimizeButton.BackgroundImage = Resources.MinimizeButtonImage;
 	}
 
 	private void Drag_MouseDown(object sender, MouseEventArgs e)
@@ -1740,7 +1740,7 @@ public sealed class MainForm : Form
 		this.resolutionLabel.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
 		this.startButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.startButton.BackColor = Color.White;
-		this.startButton.BackgroundImage = Resources2.Picture13;
+		this.startButton.BackgroundImage = Resources.StartButtonImage;
 		this.startButton.Enabled = false;
 		this.startButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.startButton.FlatAppearance.BorderSize = 0;
@@ -1760,7 +1760,7 @@ public sealed class MainForm : Form
 		this.startButton.MouseLeave += new EventHandler(this.StartButton_MouseLeave);
 		this.exitButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.exitButton.BackColor = Color.White;
-		this.exitButton.BackgroundImage = Resources2.Picture4;
+		this.exitButton.BackgroundImage = Resources.ExitButtonImage;
 		this.exitButton.DialogResult = DialogResult.Cancel;
 		this.exitButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.exitButton.FlatAppearance.BorderSize = 0;
@@ -1825,7 +1825,7 @@ public sealed class MainForm : Form
 		this.optionsLine.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
 		this.watchButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.watchButton.BackColor = Color.White;
-		this.watchButton.BackgroundImage = Resources2.Picture7;
+		this.watchButton.BackgroundImage = Resources.WatchButtonImage;
 		this.watchButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.watchButton.FlatAppearance.BorderSize = 0;
 		this.watchButton.FlatAppearance.MouseDownBackColor = Color.Goldenrod;
@@ -1920,7 +1920,7 @@ public sealed class MainForm : Form
 		this.creditsLabel.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
 		this.updateButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.updateButton.BackColor = Color.White;
-		this.updateButton.BackgroundImage = Resources2.Picture21;
+		this.updateButton.BackgroundImage = Resources.UpdateButtonImage;
 		this.updateButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.updateButton.FlatAppearance.BorderSize = 0;
 		this.updateButton.FlatAppearance.MouseDownBackColor = Color.Goldenrod;
@@ -1939,7 +1939,7 @@ public sealed class MainForm : Form
 		this.updateButton.MouseLeave += new EventHandler(this.UpdateButton_MouseLeave);
 		this.changesButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.changesButton.BackColor = Color.White;
-		this.changesButton.BackgroundImage = Resources2.Picture18;
+		this.changesButton.BackgroundImage = Resources.ChangesButtonImage;
 		this.changesButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.changesButton.FlatAppearance.BorderSize = 0;
 		this.changesButton.FlatAppearance.MouseDownBackColor = Color.Goldenrod;
@@ -1991,7 +1991,7 @@ public sealed class MainForm : Form
 		this.changesBar.Visible = false;
 		this.helpButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.helpButton.BackColor = Color.White;
-		this.helpButton.BackgroundImage = Resources2.Picture21;
+		this.helpButton.BackgroundImage = Resources.UpdateButtonImage;
 		this.helpButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.helpButton.FlatAppearance.BorderSize = 0;
 		this.helpButton.FlatAppearance.MouseDownBackColor = Color.Goldenrod;
@@ -2070,7 +2070,7 @@ public sealed class MainForm : Form
 		this.creditsBar.Visible = false;
 		this.creditsButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
 		this.creditsButton.BackColor = Color.White;
-		this.creditsButton.BackgroundImage = Resources2.Picture18;
+		this.creditsButton.BackgroundImage = Resources.ChangesButtonImage;
 		this.creditsButton.FlatAppearance.BorderColor = Color.DimGray;
 		this.creditsButton.FlatAppearance.BorderSize = 0;
 		this.creditsButton.FlatAppearance.MouseDownBackColor = Color.Goldenrod;
@@ -2127,7 +2127,7 @@ public sealed class MainForm : Form
 		this.versionLabel.MouseDown += new MouseEventHandler(this.Drag_MouseDown);
 		this.versionLabel.MouseMove += new MouseEventHandler(this.Drag_MouseMove);
 		this.versionLabel.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
-		this.topPicture.BackgroundImage = Resources2.Picture12;
+		this.topPicture.BackgroundImage = Resources.TopBarImage;
 		this.topPicture.Dock = DockStyle.Top;
 		this.topPicture.Location = new Point(0, 0);
 		this.topPicture.Name = ResourceStrings.DecodeString(1333254035);
@@ -2137,7 +2137,7 @@ public sealed class MainForm : Form
 		this.topPicture.MouseDown += new MouseEventHandler(this.Drag_MouseDown);
 		this.topPicture.MouseMove += new MouseEventHandler(this.Drag_MouseMove);
 		this.topPicture.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
-		this.minimizeButton.BackgroundImage = Resources2.Picture16;
+		this.minimizeButton.BackgroundImage = Resources.MinimizeButtonImage;
 		this.minimizeButton.FlatAppearance.BorderSize = 0;
 		this.minimizeButton.FlatStyle = FlatStyle.Flat;
 		this.minimizeButton.Location = new Point(271, 3);
@@ -2184,7 +2184,7 @@ public sealed class MainForm : Form
 		this.creditsInfoLabel.MouseUp += new MouseEventHandler(this.Drag_MouseUp);
 		this.editorBox.AutoSize = true;
 		this.editorBox.BackColor = Color.Black;
-		this.editorBox.BackgroundImage = Resources2.Picture9;
+		this.editorBox.BackgroundImage = Resources.BackgroundImage;
 		this.editorBox.FlatStyle = FlatStyle.Flat;
 		this.editorBox.ForeColor = Color.LimeGreen;
 		this.editorBox.Location = new Point(273, 101);
@@ -2198,7 +2198,7 @@ public sealed class MainForm : Form
 		base.AutoScaleDimensions = new SizeF(96f, 96f);
 		base.AutoScaleMode = AutoScaleMode.Dpi;
 		this.BackColor = Color.Black;
-		this.BackgroundImage = Resources2.Picture9;
+		this.BackgroundImage = Resources.BackgroundImage;
 		base.CancelButton = this.exitButton;
 		base.ClientSize = new Size(302, 453);
 		this.ControlBox = false;
@@ -2240,7 +2240,7 @@ public sealed class MainForm : Form
 		base.Controls.Add(this.resolutionBox);
 		this.ForeColor = Color.FromArgb(0, 185, 0);
 		base.FormBorderStyle = FormBorderStyle.None;
-		base.Icon = Resources2.Icon1;
+		base.Icon = Resources.LauncherIcon;
 		base.MaximizeBox = false;
 		base.Name = ResourceStrings.DecodeString(1333252338);
 		this.Text = ResourceStrings.DecodeString(1333249379);

@@ -9,14 +9,14 @@ using System;
 // with the /str option, or rebuild your VS project.
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-internal sealed class Resources2 {
+internal sealed class Resources {
     
     private static global::System.Resources.ResourceManager resourceMan;
     
     private static global::System.Globalization.CultureInfo resourceCulture;
     
     [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-    internal Resources2() {
+    internal Resources() {
     }
     
     /// <summary>
@@ -26,7 +26,7 @@ internal sealed class Resources2 {
     internal static global::System.Resources.ResourceManager ResourceManager {
         get {
             if (object.ReferenceEquals(resourceMan, null)) {
-                global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Backups.Properties.Resources", typeof(Resources2).Assembly);
+                global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Backups.Properties.Resources", typeof(Resources).Assembly);
                 resourceMan = temp;
             }
             return resourceMan;
@@ -60,7 +60,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.IO.UnmanagedMemoryStream similar to (Stream).
     /// </summary>
-    internal static System.IO.UnmanagedMemoryStream Stream1 {
+    internal static System.IO.UnmanagedMemoryStream HoverSound {
         get {
             return ResourceManager.GetStream("background1", resourceCulture);
         }
@@ -89,7 +89,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture4 {
+    internal static System.Drawing.Bitmap ExitButtonImage {
         get {
             object obj = ResourceManager.GetObject("btnDownDF", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -99,7 +99,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture5 {
+    internal static System.Drawing.Bitmap ExitButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("btnOpenFolder", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -119,7 +119,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture7 {
+    internal static System.Drawing.Bitmap WatchButtonImage {
         get {
             object obj = ResourceManager.GetObject("btnPlayDwarfFortress", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -129,7 +129,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture8 {
+    internal static System.Drawing.Bitmap WatchButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("btnPlayDwarfTherapist", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -158,7 +158,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture9 {
+    internal static System.Drawing.Bitmap BackgroundImage {
         get {
             object obj = ResourceManager.GetObject("btnRestoreBackup", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -198,7 +198,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
     /// </summary>
-    internal static System.Drawing.Icon Icon1 {
+    internal static System.Drawing.Icon LauncherIcon {
         get {
             object obj = ResourceManager.GetObject("DFLauncher", resourceCulture);
             return ((System.Drawing.Icon)(obj));
@@ -218,7 +218,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture12 {
+    internal static System.Drawing.Bitmap TopBarImage {
         get {
             object obj = ResourceManager.GetObject("btnSquarePres", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -228,7 +228,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Byte[].
     /// </summary>
-    internal static byte[] Bytes4 {
+    internal static byte[] Layout1280 {
         get {
             object obj = ResourceManager.GetObject("message_box", resourceCulture);
             return ((byte[])(obj));
@@ -238,7 +238,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Byte[].
     /// </summary>
-    internal static byte[] Bytes5 {
+    internal static byte[] Layout800 {
         get {
             object obj = ResourceManager.GetObject("Bytes5", resourceCulture);
             return ((byte[])(obj));
@@ -248,7 +248,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Byte[].
     /// </summary>
-    internal static byte[] Bytes6 {
+    internal static byte[] Layout1024 {
         get {
             object obj = ResourceManager.GetObject("Bytes6", resourceCulture);
             return ((byte[])(obj));
@@ -258,7 +258,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture13 {
+    internal static System.Drawing.Bitmap StartButtonImage {
         get {
             object obj = ResourceManager.GetObject("btnUpdateHot", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -268,7 +268,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture14 {
+    internal static System.Drawing.Bitmap StartButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("btnUpdatePres", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -288,7 +288,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture16 {
+    internal static System.Drawing.Bitmap MinimizeButtonImage {
         get {
             object obj = ResourceManager.GetObject("chkDFHbox", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -298,7 +298,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture17 {
+    internal static System.Drawing.Bitmap MinimizeButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("chkDFHtop", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -308,7 +308,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture18 {
+    internal static System.Drawing.Bitmap ChangesButtonImage {
         get {
             object obj = ResourceManager.GetObject("dot", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -318,7 +318,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture19 {
+    internal static System.Drawing.Bitmap ChangesButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("empty24", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -328,7 +328,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized string.
     /// </summary>
-    internal static string Text2 {
+    internal static string SettingsTemplate {
         get {
             return ResourceManager.GetString("Text2", resourceCulture);
         }
@@ -347,7 +347,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture21 {
+    internal static System.Drawing.Bitmap UpdateButtonImage {
         get {
             object obj = ResourceManager.GetObject("Member_block_image_1", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
@@ -357,7 +357,7 @@ internal sealed class Resources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap Picture22 {
+    internal static System.Drawing.Bitmap UpdateButtonHoverImage {
         get {
             object obj = ResourceManager.GetObject("procgui-bkgnd", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
