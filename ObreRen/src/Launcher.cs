@@ -633,7 +633,7 @@ public sealed class IniReader
         }
         else if (CurrentLine.StartsWith(ResourceStrings.DecodeString(1333256964)))
         {
-            ReadKeyValueIntoSectionNameProperty(CurrentLine);
+            ReadSectionHeader(CurrentLine);
             return;
         }
 
@@ -686,7 +686,7 @@ public sealed class IniReader
         return false;
     }
 
-    private void ReadKeyValueIntoSectionNameProperty(string sectionNameWithSquareBrackets)
+    private void ReadSectionHeader(string sectionNameWithSquareBrackets)
     {
         IsSectionLine = true;
         // Drops the first and last character of the header line.
@@ -1155,7 +1155,7 @@ internal sealed partial class IniSection
 
 internal sealed partial class IniFile
 {
-    private string ModUserIniFilePath;
+    private string FilePath;
 
     private List<IniSection> Sections;
 
@@ -1179,28 +1179,28 @@ internal sealed partial class IniFile
             throw new ArgumentNullException(ResourceStrings.DecodeString(1333255600));
         }
 
-        SetReadOnly(ignoreCasing);
-        SetAutoCreate(overrideCommentsInBrackets);
-        SetStorageMode(escape);
+        SetIgnoreCase(ignoreCasing);
+        SetOverrideComments(overrideCommentsInBrackets);
+        SetEscapeType(escape);
         // LoadFileWithEncoding leaves an empty section list when the file doesn't exist, so a
         // later Save creates it.
         LoadFileWithEncoding(filename, containedEncoding);
     }
 
-    public IniFile(string filename, Encoding containedEncoding) : this(filename, DefaultReadOnly, DefaultMode, DefaultAutoCreate, containedEncoding)
+    public IniFile(string filename, Encoding containedEncoding) : this(filename, DefaultIgnoreCase, DefaultEscapeType, DefaultOverrideComments, containedEncoding)
     {
     }
 
-    public IniFile(string filename) : this(filename, DefaultReadOnly, DefaultMode, DefaultAutoCreate, GetDefaultEncoding())
+    public IniFile(string filename) : this(filename, DefaultIgnoreCase, DefaultEscapeType, DefaultOverrideComments, GetDefaultEncoding())
     {
     }
 
     public IniFile(string filename, string containedFileContent, bool ignoreCasing, IniEscapeType escape, bool overrideCommentsInBrackets, Encoding containedEncoding)
     {
-        SetReadOnly(ignoreCasing);
-        SetAutoCreate(overrideCommentsInBrackets);
-        SetStorageMode(escape);
-        ModUserIniFilePath = filename;
+        SetIgnoreCase(ignoreCasing);
+        SetOverrideComments(overrideCommentsInBrackets);
+        SetEscapeType(escape);
+        FilePath = filename;
         FileEncoding = containedEncoding;
         byte[] contentBytes = Encoding.ASCII.GetBytes(containedFileContent);
         MemoryStream contentStream = new MemoryStream(contentBytes);
@@ -1208,19 +1208,19 @@ internal sealed partial class IniFile
         Sections = ParseFileIntoSections(contentReader);
     }
 
-    public IniFile(string filename, string containedFileContent) : this(filename, containedFileContent, DefaultReadOnly, DefaultMode, DefaultAutoCreate, GetDefaultEncoding())
+    public IniFile(string filename, string containedFileContent) : this(filename, containedFileContent, DefaultIgnoreCase, DefaultEscapeType, DefaultOverrideComments, GetDefaultEncoding())
     {
     }
 
-    public IniFile(string filename, string containedFileContent, Encoding containedEncoding) : this(filename, containedFileContent, DefaultReadOnly, DefaultMode, DefaultAutoCreate, containedEncoding)
+    public IniFile(string filename, string containedFileContent, Encoding containedEncoding) : this(filename, containedFileContent, DefaultIgnoreCase, DefaultEscapeType, DefaultOverrideComments, containedEncoding)
     {
     }
 
-    public static bool DefaultReadOnly = true;
+    public static bool DefaultIgnoreCase = true;
 
-    public static IniEscapeType DefaultMode = IniEscapeType.TrueFalse;
+    public static IniEscapeType DefaultEscapeType = IniEscapeType.TrueFalse;
 
-    public static bool DefaultAutoCreate = false;
+    public static bool DefaultOverrideComments = false;
 
     public static Encoding GetDefaultEncoding()
     {
@@ -1233,32 +1233,32 @@ internal sealed partial class IniFile
         return FileEncoding;
     }
 
-    public bool GetReadOnly()
+    public bool GetIgnoreCase()
     {
         return IgnoreCaseOption;
     }
 
-    public void SetReadOnly(bool ignoreCase)
+    public void SetIgnoreCase(bool ignoreCase)
     {
         IgnoreCaseOption = ignoreCase;
     }
 
-    public IniEscapeType GetStorageMode()
+    public IniEscapeType GetEscapeType()
     {
         return EscapeType;
     }
 
-    public void SetStorageMode(IniEscapeType escapeType)
+    public void SetEscapeType(IniEscapeType escapeType)
     {
         EscapeType = escapeType;
     }
 
-    public bool GetAutoCreate()
+    public bool GetOverrideComments()
     {
         return OverrideCommentsInBrackets;
     }
 
-    public void SetAutoCreate(bool overrideComments)
+    public void SetOverrideComments(bool overrideComments)
     {
         OverrideCommentsInBrackets = overrideComments;
     }
@@ -1270,11 +1270,11 @@ internal sealed partial class IniFile
 
     public void LoadFileWithEncoding(string path, Encoding encoding)
     {
-        ModUserIniFilePath = path;
+        FilePath = path;
         FileEncoding = encoding;
-        if (File.Exists(ModUserIniFilePath))
+        if (File.Exists(FilePath))
         {
-            StreamReader fileReader = new StreamReader(ModUserIniFilePath, FileEncoding, false);
+            StreamReader fileReader = new StreamReader(FilePath, FileEncoding, false);
             Sections = ParseFileIntoSections(fileReader);
         }
         else
@@ -1301,21 +1301,14 @@ internal sealed partial class IniFile
                 string key;
                 if (entryContent.StartsWith(ResourceStrings.DecodeString(1333256964)) && entryContent.Contains(ResourceStrings.DecodeString(1333255585)))
                 {
-                    Predicate<IniSection> iniSectionName = null;
-                    SectionMatcher localizedSectionName = new SectionMatcher();
-                    localizedSectionName.sectionName = entryContent.Substring(1, entryContent.IndexOf(ResourceStrings.DecodeString(1333255585)) - 1);
-                    if (!localizedSectionName.sectionName.Contains(ResourceStrings.DecodeString(1333256964)))
+                    SectionMatcher matcher = new SectionMatcher();
+                    matcher.sectionName = entryContent.Substring(1, entryContent.IndexOf(ResourceStrings.DecodeString(1333255585)) - 1);
+                    if (!matcher.sectionName.Contains(ResourceStrings.DecodeString(1333256964)))
                     {
-                        List<IniSection> iniSections = iniSectionsList;
-                        if (iniSectionName == null)
-                        {
-                            iniSectionName = new Predicate<IniSection>(localizedSectionName.Matches);
-                        }
-
-                        currentSection = iniSections.Find(iniSectionName);
+                        currentSection = iniSectionsList.Find(matcher.Matches);
                         if (currentSection == null)
                         {
-                            currentSection = new IniSection(localizedSectionName.sectionName);
+                            currentSection = new IniSection(matcher.sectionName);
                             iniSectionsList.Add(currentSection);
                         }
                         else
@@ -1345,7 +1338,7 @@ internal sealed partial class IniFile
 
     public bool Save()
     {
-        return SaveAs(ModUserIniFilePath);
+        return SaveAs(FilePath);
     }
 
     public bool SaveAs(string path)
@@ -1368,18 +1361,18 @@ internal sealed partial class IniFile
         int currentSection;
         Dictionary<string, string> entryValuePairs;
         int nextSectionStartingPoint, sectionEndPoint;
-        string GnCheck;
-        int GnKeyCalls;
+        string lineKey;
+        int lineIndex;
         foreach (IniSection iniSectionToFile in Sections)
         {
             outputTable = iniSectionToFile.GetEntries();
             foreach (KeyValuePair<string, string> keyValue in outputTable)
             {
                 serializedLine = keyValue.Key + ResourceStrings.DecodeString(1333256972) + keyValue.Value;
-                // When GetReadOnly() is true (the default, from DefaultReadOnly), a key starting
+                // When GetIgnoreCase() is true (the default, from DefaultIgnoreCase), a key starting
                 // with a lowercase ASCII letter (codes 97 to 122) is written with that letter
                 // uppercased by subtracting 32. For example, "width=800" is saved as "Width=800".
-                if (GetReadOnly() && serializedLine[0] > 96 && serializedLine[0] < 123)
+                if (GetIgnoreCase() && serializedLine[0] > 96 && serializedLine[0] < 123)
                 {
                     serializedLine = (char)(serializedLine[0] - 32) + serializedLine.Substring(1);
                 }
@@ -1394,7 +1387,7 @@ internal sealed partial class IniFile
                 }
                 else
                 {
-                    currentSection = LastSectionWithCorrectCase(entireFileContent, iniSectionToFile.GetSectionName()) + 1;
+                    currentSection = LastKeyLineOfSection(entireFileContent, iniSectionToFile.GetSectionName()) + 1;
                     if (currentSection > 0)
                     {
                         entireFileContent.Insert(currentSection, serializedLine);
@@ -1410,19 +1403,19 @@ internal sealed partial class IniFile
 
             entryValuePairs = iniSectionToFile.GetEntriesWithCase(true);
             nextSectionStartingPoint = SectionNameStartingPosition(entireFileContent, iniSectionToFile.GetSectionName(), null);
-            sectionEndPoint = LastSectionWithCorrectCase(entireFileContent, iniSectionToFile.GetSectionName());
+            sectionEndPoint = LastKeyLineOfSection(entireFileContent, iniSectionToFile.GetSectionName());
             // Pruning runs only when the section spans more lines than it has entries. It walks
             // backwards so that RemoveAt doesn't shift indexes still to be visited. Lines with no
             // key, such as comments, are kept. Keys no longer held in memory, for example after
             // RemoveKey, are deleted.
             if (nextSectionStartingPoint >= 0 && nextSectionStartingPoint + entryValuePairs.Count < sectionEndPoint)
             {
-                for (GnKeyCalls = sectionEndPoint; GnKeyCalls > nextSectionStartingPoint; GnKeyCalls--)
+                for (lineIndex = sectionEndPoint; lineIndex > nextSectionStartingPoint; lineIndex--)
                 {
-                    SeparateKeyValuePairFromLine(entireFileContent[GnKeyCalls], out GnCheck);
-                    if (GnCheck != null && !entryValuePairs.ContainsKey(GnCheck.ToLower()))
+                    SeparateKeyValuePairFromLine(entireFileContent[lineIndex], out lineKey);
+                    if (lineKey != null && !entryValuePairs.ContainsKey(lineKey.ToLower()))
                     {
-                        entireFileContent.RemoveAt(GnKeyCalls);
+                        entireFileContent.RemoveAt(lineIndex);
                     }
                 }
             }
@@ -1508,15 +1501,15 @@ internal sealed partial class IniFile
         return -1;
     }
 
-    private int LastSectionWithCorrectCase(List<string> lines, string section)
+    private int LastKeyLineOfSection(List<string> lines, string section)
     {
         // Returns the index of the last line in the section that holds the separator and doesn't
         // start with the comment marker, the header's index if there is none, or -1 if the section
         // is absent. For the file's last section the search starts from the final line.
         int currentLine = lines.Count - 1;
         int headerLine = 0;
-        bool sectionToParse = false;
-        bool letIt = false;
+        bool inSection = false;
+        bool wasInSection = false;
         for (int i = 0; i < lines.Count; i++)
         {
             string currentsection = null;
@@ -1524,14 +1517,14 @@ internal sealed partial class IniFile
             if (line.StartsWith(ResourceStrings.DecodeString(1333256964)) && line.Contains(ResourceStrings.DecodeString(1333255585)))
             {
                 currentsection = line.Substring(1, line.IndexOf(ResourceStrings.DecodeString(1333255585)) - 1);
-                letIt = sectionToParse;
-                sectionToParse = currentsection.ToLower().Equals(section.ToLower());
-                if (sectionToParse)
+                wasInSection = inSection;
+                inSection = currentsection.ToLower().Equals(section.ToLower());
+                if (inSection)
                 {
                     headerLine = i;
                 }
 
-                if (letIt && !sectionToParse)
+                if (wasInSection && !inSection)
                 {
                     currentLine = i - 1;
                     break;
@@ -1539,7 +1532,7 @@ internal sealed partial class IniFile
             }
         }
 
-        if (!letIt && !sectionToParse)
+        if (!wasInSection && !inSection)
         {
             return -1;
         }
@@ -1616,7 +1609,7 @@ internal sealed partial class IniFile
 
     public void SetInt(string section, string key, int value)
     {
-        SetIntWithOption(section, key, value, DefaultAutoCreate);
+        SetIntWithOption(section, key, value, DefaultOverrideComments);
     }
 
     public void SetIntWithOption(string section, string key, int value, bool overrideHashComments)
@@ -1645,12 +1638,12 @@ internal sealed partial class IniFile
 
     public void SetBool(string section, string key, bool value)
     {
-        SetBoolWithMode(section, key, value, DefaultMode, DefaultAutoCreate);
+        SetBoolWithMode(section, key, value, DefaultEscapeType, DefaultOverrideComments);
     }
 
     public void SetBoolWithOption(string section, string key, bool value, bool overrideHashComments)
     {
-        SetBoolWithMode(section, key, value, DefaultMode, overrideHashComments);
+        SetBoolWithMode(section, key, value, DefaultEscapeType, overrideHashComments);
     }
 
     public void SetBoolWithMode(string section, string key, bool value, IniEscapeType escape, bool overrideHashComments)
@@ -1679,7 +1672,7 @@ internal sealed partial class IniFile
 
     public void SetDouble(string section, string key, double value, int decimals)
     {
-        SetDoubleWithOption(section, key, value, decimals, DefaultAutoCreate);
+        SetDoubleWithOption(section, key, value, decimals, DefaultOverrideComments);
     }
 
     public void SetDoubleWithOption(string section, string key, double value, int decimals, bool overrideHashComments)
@@ -1755,14 +1748,14 @@ internal sealed partial class IniFile
     private IniSection InsertIniSection(string section, bool newSectionCreationAllowed)
     {
         IniSection foundIniSection;
-        SectionFinder IntelliSection = new SectionFinder();
-        IntelliSection.targetName = section;
-        foundIniSection = Sections.Find(new Predicate<IniSection>(IntelliSection.Matches));
+        SectionFinder finder = new SectionFinder();
+        finder.targetName = section;
+        foundIniSection = Sections.Find(new Predicate<IniSection>(finder.Matches));
         if (foundIniSection == null)
         {
             if (newSectionCreationAllowed)
             {
-                foundIniSection = new IniSection(IntelliSection.targetName);
+                foundIniSection = new IniSection(finder.targetName);
                 Sections.Add(foundIniSection);
             }
         }
@@ -1772,8 +1765,8 @@ internal sealed partial class IniFile
 
     public bool HasSection(string section)
     {
-        IniSection section2 = FetchIniSection(section);
-        if (section2 == null)
+        IniSection found = FetchIniSection(section);
+        if (found == null)
         {
             return false;
         }
