@@ -25,8 +25,8 @@ public class LauncherTests : IDisposable
         KeyValueItem entry = FileUtils.ParseEntry("maps\\desert.map", "5d41402abc4b2a76b9719d911017c592,42");
 
         Assert.Equal("maps\\desert.map", entry.GetName());
-        Assert.Equal("5d41402abc4b2a76b9719d911017c592", entry.GetLabel());
-        Assert.Equal(42, entry.GetPosition());
+        Assert.Equal("5d41402abc4b2a76b9719d911017c592", entry.GetHash());
+        Assert.Equal(42, entry.GetSize());
     }
 
     [Fact]

@@ -13,8 +13,8 @@ public static class FileUtils
 
         KeyValueItem ret = new KeyValueItem();
 
-        ret.SetLabel(hash);
-        ret.SetPosition(size);
+        ret.SetHash(hash);
+        ret.SetSize(size);
         ret.SetName(root);
 
         return ret;

@@ -522,66 +522,65 @@ internal static class EditionManager
 
 public sealed class KeyValueItem
 {
-    private string ModCode;
+    private string Name;
 
-    private string ModName;
+    private string Hash;
 
-    private int ScreenshotIndex;
+    private int Size;
 
-    private int DescriptionLinesAllocated;
+    private int Rank;
 
     public KeyValueItem()
     {
     }
 
-    public KeyValueItem(string modCode, int descriptionLines)
+    public KeyValueItem(string name, int rank)
     {
-        SetName(modCode);
-        SetRank(descriptionLines);
+        SetName(name);
+        SetRank(rank);
     }
 
     public string GetName()
     {
-        return ModCode;
+        return Name;
     }
 
-    public void SetName(string modCode)
+    public void SetName(string name)
     {
-        ModCode = modCode;
+        Name = name;
     }
 
-    public string GetLabel()
+    public string GetHash()
     {
-        return ModName;
+        return Hash;
     }
 
-    public void SetLabel(string modName)
+    public void SetHash(string hash)
     {
-        ModName = modName;
+        Hash = hash;
     }
 
     /// <summary>
-    /// Rank and position are stored in DescriptionLinesAllocated and ScreenshotIndex. The second
-    /// constructor argument goes to SetRank.
+    /// The second constructor argument goes to SetRank.
     /// </summary>
     public int GetRank()
     {
-        return DescriptionLinesAllocated;
+        return Rank;
     }
 
-    public void SetRank(int descriptionLines)
+    public void SetRank(int rank)
     {
-        DescriptionLinesAllocated = descriptionLines;
+        Rank = rank;
     }
 
-    public int GetPosition()
+    public int GetSize()
     {
-        return ScreenshotIndex;
+        return Size;
     }
 
-    public void SetPosition(int screenshotIndex)
+    public void SetSize(int size)
     {
-        ScreenshotIndex = screenshotIndex;
+        Size = size;
     }
 }
 

@@ -487,10 +487,10 @@ public sealed class MainForm : Form
 							if (list[list.Count - 1].GetName() != ResourceStrings.DecodeString(1333261677) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263967)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263940)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263945)) && !AppState.IsDirty)
 							{
 								string text = FileUtils.ComputeFileHash(reader.GetKey());
-								if (text != list[list.Count - 1].GetLabel())
+								if (text != list[list.Count - 1].GetHash())
 								{
 									MainForm.WriteLog(ResourceStrings.DecodeString(1333264057) + list[list.Count - 1].GetName());
-									this.MarkChanged(list[list.Count - 1].GetPosition());
+									this.MarkChanged(list[list.Count - 1].GetSize());
 								}
 								else
 								{
@@ -505,7 +505,7 @@ public sealed class MainForm : Form
 						else if (reader.GetKey() != ResourceStrings.DecodeString(1333261677))
 						{
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333264111) + reader.GetKey() + ResourceStrings.DecodeString(1333264169));
-							this.MarkChanged(list[list.Count - 1].GetPosition());
+							this.MarkChanged(list[list.Count - 1].GetSize());
 						}
 					}
 				}
@@ -588,8 +588,8 @@ public sealed class MainForm : Form
 				for (int i = 0; i < this.remoteEntries.Count; i++)
 				{
 					this.remoteEntries[i].GetName();
-					string dj = this.remoteEntries[i].GetLabel();
-					this.remoteEntries[i].GetPosition();
+					string dj = this.remoteEntries[i].GetHash();
+					this.remoteEntries[i].GetSize();
 					bool flag = false;
 					int num = 100 / (this.remoteEntries.Count - i);
 					if (num > 100)
@@ -602,7 +602,7 @@ public sealed class MainForm : Form
 						if (this.upToDateEntries[j].GetName() == this.remoteEntries[i].GetName())
 						{
 							flag = true;
-							string dj2 = this.upToDateEntries[j].GetLabel();
+							string dj2 = this.upToDateEntries[j].GetHash();
 							if (dj2 != dj)
 							{
 								MainForm.WriteLog(ResourceStrings.DecodeString(1333262491) + this.upToDateEntries[j].GetName() + ResourceStrings.DecodeString(1333262473));
@@ -628,7 +628,7 @@ public sealed class MainForm : Form
 				this.totalDownloadSize = 0;
 				for (int k = 0; k < list.Count; k++)
 				{
-					this.totalDownloadSize += list[k].GetPosition();
+					this.totalDownloadSize += list[k].GetSize();
 				}
 				if (!skipConfirm)
 				{
@@ -654,7 +654,7 @@ public sealed class MainForm : Form
 				{
 					MainForm.WriteLog(ResourceStrings.DecodeString(1333262863) + list[m].GetName());
 					this.SetStatusText(ResourceStrings.DecodeString(1333262956) + list[m].GetName());
-					this.currentFileSize = list[m].GetPosition();
+					this.currentFileSize = list[m].GetSize();
 					this.lastBytesReceived = 0;
 					string text3 = string.Empty;
 					text3 = this.ToUrlPath(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + list[m].GetName());
@@ -685,7 +685,7 @@ public sealed class MainForm : Form
 					string text5 = string.Empty;
 					if (list[m].GetName().Contains(ResourceStrings.DecodeString(1333263967)) || list[m].GetName().Contains(ResourceStrings.DecodeString(1333263940)) || list[m].GetName().Contains(ResourceStrings.DecodeString(1333263945)))
 					{
-						text5 = list[m].GetLabel();
+						text5 = list[m].GetHash();
 					} else if (list[m].GetName() == ResourceStrings.DecodeString(1333261677))
 					{
 						text5 = FileUtils.ComputeFileHash(ResourceStrings.DecodeString(1333262988));
@@ -695,7 +695,7 @@ public sealed class MainForm : Form
 					}
 					if (!flag3)
 					{
-						if (list[m].GetLabel() == text5)
+						if (list[m].GetHash() == text5)
 						{
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + list[m].GetName() + ResourceStrings.DecodeString(1333263154));
 							Application.DoEvents();
@@ -705,7 +705,7 @@ public sealed class MainForm : Form
 						{
 							flag4 = true;
 						}
-					} else if (list[m].GetLabel() == text5)
+					} else if (list[m].GetHash() == text5)
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + list[m].GetName() + ResourceStrings.DecodeString(1333263154));
 					} else
@@ -719,7 +719,7 @@ public sealed class MainForm : Form
 							ResourceStrings.DecodeString(1333263136),
 							list[m].GetName(),
 							ResourceStrings.DecodeString(1333263129),
-							list[m].GetLabel(),
+							list[m].GetHash(),
 							ResourceStrings.DecodeString(1333263203),
 							text5
 						}));
