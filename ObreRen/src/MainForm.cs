@@ -484,7 +484,7 @@ public sealed class MainForm : Form
 						if (File.Exists(AppState.AppFolder + reader.GetKey()))
 						{
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333263992) + reader.GetKey());
-							if (list[list.Count - 1].GetName() != ResourceStrings.DecodeString(1333261677) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263967)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263940)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263945)) && !AppState.IsDirty)
+							if (list[list.Count - 1].GetName() != ResourceStrings.DecodeString(1333261677) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263967)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263940)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263945)) && !AppState.IsOpenMode)
 							{
 								string text = FileUtils.ComputeFileHash(reader.GetKey());
 								if (text != list[list.Count - 1].GetHash())
@@ -578,7 +578,7 @@ public sealed class MainForm : Form
 			MainForm.WriteLog(ResourceStrings.DecodeString(1333262386) + MainForm.currentVersion + ResourceStrings.DecodeString(1333262376) + text);
 			if (text != MainForm.currentVersion)
 			{
-				if (AppState.IsFirstRun)
+				if (AppState.IsBetaMode)
 				{
 					webClient.UploadFile(new Uri(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262349) + text + ResourceStrings.DecodeString(1333263967)), AppState.AppFolder + ResourceStrings.DecodeString(1333262450));
 					webClient.UploadString(this.ToUrlPath(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262437) + text + ResourceStrings.DecodeString(1333263967)), ResourceStrings.DecodeString(1333262442) + text);
@@ -1190,7 +1190,7 @@ public sealed class MainForm : Form
 				this.StartWorkerThread(2);
 				return;
 			}
-			if (!AppState.IsUpdating)
+			if (!AppState.IsUpdateMode)
 			{
 				if (new MessageDialog(180, 455, ResourceStrings.DecodeString(1333248866) + Environment.NewLine + Application.StartupPath + Environment.NewLine + Environment.NewLine + ResourceStrings.DecodeString(1333248897) + Environment.NewLine + ResourceStrings.DecodeString(1333251129) + Environment.NewLine + Environment.NewLine + ResourceStrings.DecodeString(1333251193), ResourceStrings.DecodeString(1333251230), MessageBoxButtons.OKCancel).ShowDialog() == DialogResult.OK)
 				{
@@ -1305,7 +1305,7 @@ public sealed class MainForm : Form
 				}
 				process.Start();
 				ThreadSuspension.SuspendProcessThreads(process.Id);
-				if (Environment.ProcessorCount > 1 && !AppState.IsPaused)
+				if (Environment.ProcessorCount > 1 && !AppState.IsScreenshotMode)
 				{
 					long value = 2L;
 					process.ProcessorAffinity = new IntPtr(value);
@@ -1327,7 +1327,7 @@ public sealed class MainForm : Form
 					process2.StartInfo.Arguments = ResourceStrings.DecodeString(1333252055);
 				}
 				process2.Start();
-				if (Environment.ProcessorCount > 1 && !AppState.IsPaused)
+				if (Environment.ProcessorCount > 1 && !AppState.IsScreenshotMode)
 				{
 					long value2 = 2L;
 					process2.ProcessorAffinity = new IntPtr(value2);

@@ -36,19 +36,19 @@ internal static class Program
                 if (Param == "/AUTO")
                     auto = true;
                 else if (Param == "/BETA")
-                    AppState.IsFirstRun = true;
+                    AppState.IsBetaMode = true;
                 else if (Param == "/UPDATE")
-                    AppState.IsUpdating = true;
+                    AppState.IsUpdateMode = true;
                 else if (Param == "/OPEN")
-                    AppState.IsDirty = true;
+                    AppState.IsOpenMode = true;
                 else if (Param == "/SCREENSHOTS")
                 {
-                    AppState.IsPaused = true;
+                    AppState.IsScreenshotMode = true;
                     MainForm.WriteLog("Taking screenshots");
                 }
                 else if (Param == "/DEBUGLOG")
                 {
-                    AppState.IsCompact = true;
+                    AppState.IsDebugLogMode = true;
                     MainForm.WriteLog("Debugging mode (/DEBUGLOG) activated.");
                 }
                 else
