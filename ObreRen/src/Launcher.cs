@@ -45,9 +45,9 @@ public sealed partial class RegistryItem
 internal sealed class AppState
 {
     public static string AppFolder;
-    public static List<string> ItemNames;
-    public static List<string> ItemValues;
-    public static List<int> ItemOrder;
+    public static List<string> MirrorUrls;
+    public static List<string> MirrorIds;
+    public static List<int> MirrorOrder;
     public static bool IsBetaMode;
     public static bool IsUpdateMode;
     public static bool IsOpenMode;
@@ -64,9 +64,9 @@ internal sealed class AppState
         // The trailing backslash is trimmed so that the added suffix isn't doubled. For example, a
         // root directory "C:\" becomes "C:".
         AppFolder = Path.GetDirectoryName(Application.ExecutablePath).TrimEnd(new char[] { '\\' }) + ResourceStrings.DecodeString(1333258047);
-        ItemNames = new List<string>();
-        ItemValues = new List<string>();
-        ItemOrder = new List<int>();
+        MirrorUrls = new List<string>();
+        MirrorIds = new List<string>();
+        MirrorOrder = new List<int>();
         IsBetaMode = false;
         IsUpdateMode = false;
         IsOpenMode = false;
@@ -220,21 +220,21 @@ internal sealed class Settings
         return PreReservedInstance;
     }
 
-    public List<int> LoadSelectedIndices()
+    public List<int> LoadMirrorOrder()
     {
         List<int> outputIntegers = new List<int>();
 
         if (ModUserIniFile.HasSection(ResourceStrings.DecodeString(1333256629)))
         {
-            // Each numbered slot from 0 up to ItemNames.Count - 1 is matched against ItemValues,
+            // Each numbered slot from 0 up to MirrorUrls.Count - 1 is matched against MirrorIds,
             // and each index is added once. Unknown or repeated slot values add nothing, so the
-            // list can be shorter than ItemValues.
-            for (int i = 0; i < AppState.ItemNames.Count; i++)
+            // list can be shorter than MirrorIds.
+            for (int i = 0; i < AppState.MirrorUrls.Count; i++)
             {
                 string modCeall = ModUserIniFile.GetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), ResourceStrings.DecodeString(1333256205));
-                for (int j = 0; j < AppState.ItemValues.Count; j++)
+                for (int j = 0; j < AppState.MirrorIds.Count; j++)
                 {
-                    if (modCeall == AppState.ItemValues[j] && !outputIntegers.Contains(j))
+                    if (modCeall == AppState.MirrorIds[j] && !outputIntegers.Contains(j))
                     {
                         outputIntegers.Add(j);
                     }
@@ -244,7 +244,7 @@ internal sealed class Settings
         else
         {
             MainForm.WriteLog(ResourceStrings.DecodeString(1333256623));
-            for (int j = 0; j < AppState.ItemValues.Count; j++)
+            for (int j = 0; j < AppState.MirrorIds.Count; j++)
             {
                 outputIntegers.Add(j);
             }
@@ -376,21 +376,21 @@ internal sealed class Settings
         ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256668), bFullConsole);
         ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256672), bDisableACRSkyboxHating);
 
-        // ItemOrder is used only when it has one entry per value; otherwise values are saved in
-        // their natural order. ItemNames.Count must not exceed ItemValues.Count, or the indexing
+        // MirrorOrder is used only when it has one entry per value; otherwise values are saved in
+        // their natural order. MirrorUrls.Count must not exceed MirrorIds.Count, or the indexing
         // throws.
-        if (AppState.ItemOrder.Count == AppState.ItemValues.Count)
+        if (AppState.MirrorOrder.Count == AppState.MirrorIds.Count)
         {
-            for (int i = 0; i < AppState.ItemNames.Count; i++)
+            for (int i = 0; i < AppState.MirrorUrls.Count; i++)
             {
-                ModUserIniFile.SetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), AppState.ItemValues[AppState.ItemOrder[i]]);
+                ModUserIniFile.SetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), AppState.MirrorIds[AppState.MirrorOrder[i]]);
             }
         }
         else
         {
-            for (int i = 0; i < AppState.ItemNames.Count; i++)
+            for (int i = 0; i < AppState.MirrorUrls.Count; i++)
             {
-                ModUserIniFile.SetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), AppState.ItemValues[i]);
+                ModUserIniFile.SetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), AppState.MirrorIds[i]);
             }
         }
 

@@ -329,7 +329,7 @@ public sealed class MainForm : Form
 		{
 			this.resolutionBox.SelectedIndex = list.IndexOf(text);
 		}
-		AppState.ItemOrder = Settings.GetInstance().LoadSelectedIndices();
+		AppState.MirrorOrder = Settings.GetInstance().LoadMirrorOrder();
 		this.creditsBox.Checked = Settings.GetInstance().LoadSecondaryToggle();
 		this.updateBox.Checked = Settings.GetInstance().LoadTertiaryToggle();
 		this.primaryToggle = Settings.GetInstance().LoadPrimaryToggle();
@@ -528,19 +528,19 @@ public sealed class MainForm : Form
 			WebClient webClient = new WebClient();
 			webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.UpdateClient_DownloadProgressChanged);
 			webClient.Encoding = Encoding.GetEncoding(1252);
-			while (MainForm.mirrorIndex < AppState.ItemNames.Count)
+			while (MainForm.mirrorIndex < AppState.MirrorUrls.Count)
 			{
 				try
 				{
-					MainForm.WriteLog(ResourceStrings.DecodeString(1333264129) + AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]]);
-					webClient.DownloadFile(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333263733), AppState.AppFolder + ResourceStrings.DecodeString(1333264215));
+					MainForm.WriteLog(ResourceStrings.DecodeString(1333264129) + AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]]);
+					webClient.DownloadFile(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333263733), AppState.AppFolder + ResourceStrings.DecodeString(1333264215));
 					break;
 				}
 				catch
 				{
 					MainForm.WriteLog(ResourceStrings.DecodeString(1333264199));
 					MainForm.mirrorIndex++;
-					if (MainForm.mirrorIndex >= AppState.ItemNames.Count)
+					if (MainForm.mirrorIndex >= AppState.MirrorUrls.Count)
 					{
 						MainForm.mirrorIndex = 0;
 						throw new Exception(ResourceStrings.DecodeString(1333264260));
@@ -580,8 +580,8 @@ public sealed class MainForm : Form
 			{
 				if (AppState.IsBetaMode)
 				{
-					webClient.UploadFile(new Uri(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262349) + text + ResourceStrings.DecodeString(1333263967)), AppState.AppFolder + ResourceStrings.DecodeString(1333262450));
-					webClient.UploadString(this.ToUrlPath(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262437) + text + ResourceStrings.DecodeString(1333263967)), ResourceStrings.DecodeString(1333262442) + text);
+					webClient.UploadFile(new Uri(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262349) + text + ResourceStrings.DecodeString(1333263967)), AppState.AppFolder + ResourceStrings.DecodeString(1333262450));
+					webClient.UploadString(this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262437) + text + ResourceStrings.DecodeString(1333263967)), ResourceStrings.DecodeString(1333262442) + text);
 				}
 				this.SetStatusText(ResourceStrings.DecodeString(1333262516));
 				List<KeyValueItem> list = new List<KeyValueItem>();
@@ -657,7 +657,7 @@ public sealed class MainForm : Form
 					this.currentFileSize = list[m].GetSize();
 					this.lastBytesReceived = 0;
 					string text3 = string.Empty;
-					text3 = this.ToUrlPath(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + list[m].GetName());
+					text3 = this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + list[m].GetName());
 					this.EnsureDirectory(AppState.AppFolder + list[m].GetName());
 					this.EnsureDirectory(AppState.AppFolder + ResourceStrings.DecodeString(1333262916) + list[m].GetName());
 					bool flag3 = false;
@@ -739,8 +739,8 @@ public sealed class MainForm : Form
 				MainForm.WriteLog(ResourceStrings.DecodeString(1333263269));
 				this.SetStatusText(ResourceStrings.DecodeString(1333263328));
 				MainForm.WriteLog(ResourceStrings.DecodeString(1333263303));
-				MainForm.WriteLog(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333249081));
-				webClient.DownloadFile(AppState.ItemNames[AppState.ItemOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333249081), AppState.AppFolder + ResourceStrings.DecodeString(1333249081));
+				MainForm.WriteLog(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333249081));
+				webClient.DownloadFile(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333249081), AppState.AppFolder + ResourceStrings.DecodeString(1333249081));
 				IniReader moveReader = new IniReader();
 				moveReader.OpenFile(AppState.AppFolder + ResourceStrings.DecodeString(1333249081));
 				MainForm.WriteLog(ResourceStrings.DecodeString(1333249064));
