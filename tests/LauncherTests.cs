@@ -96,7 +96,7 @@ public class LauncherTests : IDisposable
         job.SetUrlForResource(new Uri(file).AbsoluteUri);
         ManualResetEvent done = new ManualResetEvent(false);
         bool runningWhenDone = false;
-        job.Client.DownloadFileCompleted += (sender, e) => { runningWhenDone = FileDownload.pf(); job.Completed = false; done.Set(); };
+        job.Client.DownloadFileCompleted += (sender, e) => { runningWhenDone = FileDownload.pf(); job.Running = false; done.Set(); };
 
         job.cp();
 

@@ -102,7 +102,7 @@ public sealed partial class FileDownload
 
     private string TemporaryFilePath;
 
-    public bool Completed;
+    public bool Running;
 
     /// <summary>
     /// Each job owns its own WebClient, created with the job.
@@ -154,7 +154,7 @@ public sealed partial class FileDownload
     {
         foreach (FileDownload download in AppState.DownloadQueue)
         {
-            if (download.Completed)
+            if (download.Running)
             {
                 return true;
             }
@@ -173,11 +173,11 @@ public sealed partial class FileDownload
 
     /// <summary>
     /// Marks the job running and downloads its resource into its temporary file; the completion
-    /// handlers move that file to its target and clear Completed again.
+    /// handlers move that file to its target and clear Running again.
     /// </summary>
     public void cp()
     {
-        Completed = true;
+        Running = true;
         Client.DownloadFileAsync(new Uri(URLForResource), AppState.AppFolder + TemporaryFilePath);
     }
 }

@@ -1076,13 +1076,13 @@ public sealed class MainForm : Form
 			if (new MessageDialog(110, 455, ResourceStrings.DecodeString(1333248558) + Environment.NewLine + ResourceStrings.DecodeString(1333248503), ResourceStrings.DecodeString(1333248452), MessageBoxButtons.YesNo).ShowDialog() == DialogResult.OK)
 			{
 				int num = FileDownload.cp(ResourceStrings.DecodeString(1333258062));
-				if (AppState.DownloadQueue[num].Completed)
+				if (AppState.DownloadQueue[num].Running)
 				{
 					AppState.DownloadQueue[num].Client.CancelAsync();
 					AppState.DownloadQueue[num].Client.Dispose();
 				}
 				int num2 = FileDownload.cp(ResourceStrings.DecodeString(1333258003));
-				if (AppState.DownloadQueue[num2].Completed)
+				if (AppState.DownloadQueue[num2].Running)
 				{
 					AppState.DownloadQueue[num2].Client.CancelAsync();
 					AppState.DownloadQueue[num2].Client.Dispose();
@@ -1417,7 +1417,7 @@ public sealed class MainForm : Form
 		}
 		this.changesButton.Visible = true;
 		this.changesBar.Visible = false;
-		AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258062))].Completed = false;
+		AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258062))].Running = false;
 		if (!this.updateInProgress)
 		{
 			this.SetButtonsEnabled(true);
@@ -1465,7 +1465,7 @@ public sealed class MainForm : Form
 			this.creditsPercentLabel.Visible = false;
 		}
 		this.creditsBar.Visible = false;
-		AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258003))].Completed = false;
+		AppState.DownloadQueue[FileDownload.cp(ResourceStrings.DecodeString(1333258003))].Running = false;
 	}
 
 	public static string GetCurrentVersion()
