@@ -184,7 +184,7 @@ public sealed partial class FileDownload
 
 internal sealed class Settings
 {
-    private static Settings PreReservedInstance;
+    private static Settings Instance;
 
     private IniFile ModUserIniFile;
 
@@ -212,12 +212,12 @@ internal sealed class Settings
     /// </summary>
     public static Settings GetInstance()
     {
-        if (PreReservedInstance == null)
+        if (Instance == null)
         {
-            PreReservedInstance = new Settings();
+            Instance = new Settings();
         }
 
-        return PreReservedInstance;
+        return Instance;
     }
 
     public List<int> LoadMirrorOrder()
@@ -231,10 +231,10 @@ internal sealed class Settings
             // list can be shorter than MirrorIds.
             for (int i = 0; i < AppState.MirrorUrls.Count; i++)
             {
-                string modCeall = ModUserIniFile.GetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), ResourceStrings.DecodeString(1333256205));
+                string slotValue = ModUserIniFile.GetString(ResourceStrings.DecodeString(1333256629), Convert.ToString(i), ResourceStrings.DecodeString(1333256205));
                 for (int j = 0; j < AppState.MirrorIds.Count; j++)
                 {
-                    if (modCeall == AppState.MirrorIds[j] && !outputIntegers.Contains(j))
+                    if (slotValue == AppState.MirrorIds[j] && !outputIntegers.Contains(j))
                     {
                         outputIntegers.Add(j);
                     }
@@ -258,12 +258,12 @@ internal sealed class Settings
         return ModUserIniFile.GetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256691), true);
     }
 
-    public bool LoadSecondaryToggle()
+    public bool LoadCreditsChecked()
     {
         return ModUserIniFile.GetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256672), false);
     }
 
-    public bool LoadTertiaryToggle()
+    public bool LoadUpdateChecked()
     {
         return ModUserIniFile.GetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256668), true);
     }
@@ -358,7 +358,7 @@ internal sealed class Settings
         return text;
     }
 
-    public bool SaveSettings(int width, int height, double scaleMainmenu, bool bFullConsole, bool bDisableACRSkyboxHating)
+    public bool SaveSettings(int width, int height, double scaleMainmenu, bool updateChecked, bool creditsChecked)
     {
         bool writtenCorrectly = true;
 
@@ -373,8 +373,8 @@ internal sealed class Settings
         string playerName = ValidateOrDefaultPlayerName(ModUserIniFile.GetString(ResourceStrings.DecodeString(1333256758), ResourceStrings.DecodeString(1333256992), string.Empty));
         ModUserIniFile.SetString(ResourceStrings.DecodeString(1333256758), ResourceStrings.DecodeString(1333256992), playerName);
 
-        ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256668), bFullConsole);
-        ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256672), bDisableACRSkyboxHating);
+        ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256668), updateChecked);
+        ModUserIniFile.SetBool(ResourceStrings.DecodeString(1333256577), ResourceStrings.DecodeString(1333256672), creditsChecked);
 
         // MirrorOrder is used only when it has one entry per value; otherwise values are saved in
         // their natural order. MirrorUrls.Count must not exceed MirrorIds.Count, or the indexing

@@ -330,8 +330,8 @@ public sealed class MainForm : Form
 			this.resolutionBox.SelectedIndex = list.IndexOf(text);
 		}
 		AppState.MirrorOrder = Settings.GetInstance().LoadMirrorOrder();
-		this.creditsBox.Checked = Settings.GetInstance().LoadSecondaryToggle();
-		this.updateBox.Checked = Settings.GetInstance().LoadTertiaryToggle();
+		this.creditsBox.Checked = Settings.GetInstance().LoadCreditsChecked();
+		this.updateBox.Checked = Settings.GetInstance().LoadUpdateChecked();
 		this.primaryToggle = Settings.GetInstance().LoadPrimaryToggle();
 		this.scale = Settings.GetInstance().LoadScaleOne();
 		if (File.Exists(AppState.AppFolder + ResourceStrings.DecodeString(1333259927)))
