@@ -221,7 +221,7 @@ public sealed class MainForm : Form
 				ResourceStrings.DecodeString(1333260971),
 				Environment.NewLine,
 				ResourceStrings.DecodeString(1333261048),
-				Math.Round((double)this.changesSize / 1000.0, 1),
+				Math.Round(this.changesSize / 1000.0, 1),
 				ResourceStrings.DecodeString(1333261017)
 			}), ResourceStrings.DecodeString(1333261006), MessageBoxButtons.YesNo);
 			if (dialog.ShowDialog() == DialogResult.OK)
@@ -902,12 +902,12 @@ public sealed class MainForm : Form
 		}
 		if (bytesReceived != this.lastBytesReceived)
 		{
-			this.downloadedBytes = Convert.ToInt32((long)this.downloadedBytes + (bytesReceived - (long)this.lastBytesReceived));
+			this.downloadedBytes = Convert.ToInt32(this.downloadedBytes + (bytesReceived - this.lastBytesReceived));
 			this.lastBytesReceived = Convert.ToInt32(bytesReceived);
 		}
 		try
 		{
-			this.updateBar.Value = Convert.ToInt32(100.0 - (100.0 - Convert.ToDouble((long)this.downloadedBytes / 1024.0) / Convert.ToDouble(this.totalDownloadSize) * 100.0));
+			this.updateBar.Value = Convert.ToInt32(100.0 - (100.0 - Convert.ToDouble(this.downloadedBytes / 1024.0) / Convert.ToDouble(this.totalDownloadSize) * 100.0));
 			this.percentLabel.Text = this.updateBar.Value + ResourceStrings.DecodeString(1333248197);
 		}
 		catch
@@ -1230,7 +1230,6 @@ public sealed class MainForm : Form
 		{
 			StreamWriter streamWriter = new StreamWriter(AppState.AppFolder + ResourceStrings.DecodeString(1333261680), true);
 			DateTime now = DateTime.Now;
-			StreamWriter streamWriter2 = streamWriter;
 			string[] array = new string[13];
 			array[0] = now.Day.ToString();
 			array[1] = ResourceStrings.DecodeString(1333251504);
@@ -1245,7 +1244,7 @@ public sealed class MainForm : Form
 			array[10] = now.Millisecond.ToString();
 			array[11] = ResourceStrings.DecodeString(1333251486);
 			array[12] = message;
-			streamWriter2.WriteLine(string.Concat(array));
+			streamWriter.WriteLine(string.Concat(array));
 			streamWriter.Close();
 		}
 		catch
@@ -1307,8 +1306,7 @@ public sealed class MainForm : Form
 				ThreadSuspension.SuspendProcessThreads(process.Id);
 				if (Environment.ProcessorCount > 1 && !AppState.IsScreenshotMode)
 				{
-					long value = 2L;
-					process.ProcessorAffinity = new IntPtr(value);
+					process.ProcessorAffinity = new IntPtr(2L);
 				}
 				ThreadSuspension.ResumeProcessThreads(process.Id);
 				process.WaitForExit();
@@ -1329,8 +1327,7 @@ public sealed class MainForm : Form
 				process2.Start();
 				if (Environment.ProcessorCount > 1 && !AppState.IsScreenshotMode)
 				{
-					long value2 = 2L;
-					process2.ProcessorAffinity = new IntPtr(value2);
+					process2.ProcessorAffinity = new IntPtr(2L);
 				}
 				MainForm.WriteLog(ResourceStrings.DecodeString(1333252059));
 				Application.Exit();
