@@ -551,7 +551,7 @@ public sealed class MainForm : Form
 			this.remoteEntries.Clear();
 			IniReader reader = new IniReader();
 			reader.OpenFile(AppState.AppFolder + ResourceStrings.DecodeString(1333264215));
-			string text = string.Empty;
+			string remoteVersion = string.Empty;
 			do
 			{
 				reader.ReadNextLine();
@@ -561,7 +561,7 @@ public sealed class MainForm : Form
 					{
 						if (reader.GetKey() == ResourceStrings.DecodeString(1333263897))
 						{
-							text = reader.GetValue();
+							remoteVersion = reader.GetValue();
 						}
 					}
 					else if (reader.CurrentSection == ResourceStrings.DecodeString(1333263883))
@@ -575,35 +575,33 @@ public sealed class MainForm : Form
 					}
 				}
 			} while (!reader.IsEnded);
-			MainForm.WriteLog(ResourceStrings.DecodeString(1333262386) + MainForm.currentVersion + ResourceStrings.DecodeString(1333262376) + text);
-			if (text != MainForm.currentVersion)
+			MainForm.WriteLog(ResourceStrings.DecodeString(1333262386) + MainForm.currentVersion + ResourceStrings.DecodeString(1333262376) + remoteVersion);
+			if (remoteVersion != MainForm.currentVersion)
 			{
 				if (AppState.IsBetaMode)
 				{
-					webClient.UploadFile(new Uri(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262349) + text + ResourceStrings.DecodeString(1333263967)), AppState.AppFolder + ResourceStrings.DecodeString(1333262450));
-					webClient.UploadString(this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262437) + text + ResourceStrings.DecodeString(1333263967)), ResourceStrings.DecodeString(1333262442) + text);
+					webClient.UploadFile(new Uri(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262349) + remoteVersion + ResourceStrings.DecodeString(1333263967)), AppState.AppFolder + ResourceStrings.DecodeString(1333262450));
+					webClient.UploadString(this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + ResourceStrings.DecodeString(1333262437) + remoteVersion + ResourceStrings.DecodeString(1333263967)), ResourceStrings.DecodeString(1333262442) + remoteVersion);
 				}
 				this.SetStatusText(ResourceStrings.DecodeString(1333262516));
 				List<KeyValueItem> list = new List<KeyValueItem>();
 				for (int i = 0; i < this.remoteEntries.Count; i++)
 				{
-					this.remoteEntries[i].GetName();
-					string dj = this.remoteEntries[i].GetHash();
-					this.remoteEntries[i].GetSize();
-					bool flag = false;
-					int num = 100 / (this.remoteEntries.Count - i);
-					if (num > 100)
+					string remoteHash = this.remoteEntries[i].GetHash();
+					bool listedLocally = false;
+					int percent = 100 / (this.remoteEntries.Count - i);
+					if (percent > 100)
 					{
-						num = 100;
+						percent = 100;
 					}
-					this.SetProgressPercent(num);
+					this.SetProgressPercent(percent);
 					for (int j = 0; j < this.upToDateEntries.Count; j++)
 					{
 						if (this.upToDateEntries[j].GetName() == this.remoteEntries[i].GetName())
 						{
-							flag = true;
-							string dj2 = this.upToDateEntries[j].GetHash();
-							if (dj2 != dj)
+							listedLocally = true;
+							string localHash = this.upToDateEntries[j].GetHash();
+							if (localHash != remoteHash)
 							{
 								MainForm.WriteLog(ResourceStrings.DecodeString(1333262491) + this.upToDateEntries[j].GetName() + ResourceStrings.DecodeString(1333262473));
 								list.Add(this.remoteEntries[i]);
@@ -614,11 +612,11 @@ public sealed class MainForm : Form
 							}
 						}
 					}
-					if (!flag)
+					if (!listedLocally)
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + this.remoteEntries[i].GetName() + ResourceStrings.DecodeString(1333262611));
-						string text2 = FileUtils.TryComputeFileHash(this.remoteEntries[i].GetName());
-						if (text2 != dj)
+						string currentHash = FileUtils.TryComputeFileHash(this.remoteEntries[i].GetName());
+						if (currentHash != remoteHash)
 						{
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + this.remoteEntries[i].GetName() + ResourceStrings.DecodeString(1333262774));
 							list.Add(this.remoteEntries[i]);
@@ -632,7 +630,7 @@ public sealed class MainForm : Form
 				}
 				if (!skipConfirm)
 				{
-					DialogResult dialogResult = new UpdateConfirmForm(text, this.totalDownloadSize).ShowDialog();
+					DialogResult dialogResult = new UpdateConfirmForm(remoteVersion, this.totalDownloadSize).ShowDialog();
 					if (dialogResult == DialogResult.Cancel)
 					{
 						this.SetStatusText(ResourceStrings.DecodeString(1333262723));
@@ -647,7 +645,7 @@ public sealed class MainForm : Form
 				this.updateInProgress = true;
 				this.SetButtonsEnabled(false);
 				this.SetStatusText(ResourceStrings.DecodeString(1333262911));
-				bool flag2 = false;
+				bool launcherUpdated = false;
 				this.SetWindowTitle(ResourceStrings.DecodeString(1333262893));
 				int retryCount = 0;
 				for (int m = 0; m < list.Count; m++)
@@ -656,22 +654,21 @@ public sealed class MainForm : Form
 					this.SetStatusText(ResourceStrings.DecodeString(1333262956) + list[m].GetName());
 					this.currentFileSize = list[m].GetSize();
 					this.lastBytesReceived = 0;
-					string text3 = string.Empty;
-					text3 = this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + list[m].GetName());
+					string url = this.ToUrlPath(AppState.MirrorUrls[AppState.MirrorOrder[MainForm.mirrorIndex]] + list[m].GetName());
 					this.EnsureDirectory(AppState.AppFolder + list[m].GetName());
 					this.EnsureDirectory(AppState.AppFolder + ResourceStrings.DecodeString(1333262916) + list[m].GetName());
-					bool flag3 = false;
-					string text4 = ResourceStrings.DecodeString(1333262916);
+					bool isLauncher = false;
+					string downloadFolder = ResourceStrings.DecodeString(1333262916);
 					if (list[m].GetName() != ResourceStrings.DecodeString(1333261677))
 					{
-						webClient.DownloadFileAsync(new Uri(text3), AppState.AppFolder + text4 + list[m].GetName());
+						webClient.DownloadFileAsync(new Uri(url), AppState.AppFolder + downloadFolder + list[m].GetName());
 					}
 					else
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333263029));
-						webClient.DownloadFileAsync(new Uri(text3), AppState.AppFolder + ResourceStrings.DecodeString(1333262988));
-						flag2 = true;
-						flag3 = true;
+						webClient.DownloadFileAsync(new Uri(url), AppState.AppFolder + ResourceStrings.DecodeString(1333262988));
+						launcherUpdated = true;
+						isLauncher = true;
 					}
 					while (webClient.IsBusy)
 					{
@@ -681,38 +678,38 @@ public sealed class MainForm : Form
 					webClient.CancelAsync();
 					Application.DoEvents();
 					GC.Collect();
-					bool flag4 = false;
-					string text5 = string.Empty;
+					bool hashMismatch = false;
+					string downloadedHash;
 					if (list[m].GetName().Contains(ResourceStrings.DecodeString(1333263967)) || list[m].GetName().Contains(ResourceStrings.DecodeString(1333263940)) || list[m].GetName().Contains(ResourceStrings.DecodeString(1333263945)))
 					{
-						text5 = list[m].GetHash();
+						downloadedHash = list[m].GetHash();
 					} else if (list[m].GetName() == ResourceStrings.DecodeString(1333261677))
 					{
-						text5 = FileUtils.ComputeFileHash(ResourceStrings.DecodeString(1333262988));
+						downloadedHash = FileUtils.ComputeFileHash(ResourceStrings.DecodeString(1333262988));
 					} else
 					{
-						text5 = FileUtils.ComputeFileHash(text4 + list[m].GetName());
+						downloadedHash = FileUtils.ComputeFileHash(downloadFolder + list[m].GetName());
 					}
-					if (!flag3)
+					if (!isLauncher)
 					{
-						if (list[m].GetHash() == text5)
+						if (list[m].GetHash() == downloadedHash)
 						{
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + list[m].GetName() + ResourceStrings.DecodeString(1333263154));
 							Application.DoEvents();
 							GC.WaitForPendingFinalizers();
-							File.Copy(AppState.AppFolder + text4 + list[m].GetName(), AppState.AppFolder + list[m].GetName(), true);
+							File.Copy(AppState.AppFolder + downloadFolder + list[m].GetName(), AppState.AppFolder + list[m].GetName(), true);
 						} else
 						{
-							flag4 = true;
+							hashMismatch = true;
 						}
-					} else if (list[m].GetHash() == text5)
+					} else if (list[m].GetHash() == downloadedHash)
 					{
 						MainForm.WriteLog(ResourceStrings.DecodeString(1333262639) + list[m].GetName() + ResourceStrings.DecodeString(1333263154));
 					} else
 					{
-						flag4 = true;
+						hashMismatch = true;
 					}
-					if (flag4)
+					if (hashMismatch)
 					{
 						MainForm.WriteLog(string.Concat(new string[]
 						{
@@ -721,7 +718,7 @@ public sealed class MainForm : Form
 							ResourceStrings.DecodeString(1333263129),
 							list[m].GetHash(),
 							ResourceStrings.DecodeString(1333263203),
-							text5
+							downloadedHash
 						}));
 						this.downloadedBytes -= this.currentFileSize * 1024;
 						if (this.downloadedBytes < 0)
@@ -759,21 +756,21 @@ public sealed class MainForm : Form
 					{
 						if (moveReader.HasLine())
 						{
-							string text6 = moveReader.GetKey();
-							string text7 = moveReader.GetValue();
+							string moveFrom = moveReader.GetKey();
+							string moveTo = moveReader.GetValue();
 							try
 							{
 								MainForm.WriteLog(string.Concat(new string[]
 								{
 									ResourceStrings.DecodeString(1333249089),
-									text6,
+									moveFrom,
 									ResourceStrings.DecodeString(1333249199),
-									text7,
+									moveTo,
 									ResourceStrings.DecodeString(1333249170)
 								}));
-								if (MainForm.IsInsideAppFolder(text6) && MainForm.IsInsideAppFolder(text7))
+								if (MainForm.IsInsideAppFolder(moveFrom) && MainForm.IsInsideAppFolder(moveTo))
 								{
-									File.Move(AppState.AppFolder + text6, AppState.AppFolder + text7);
+									File.Move(AppState.AppFolder + moveFrom, AppState.AppFolder + moveTo);
 								}
 							}
 							catch
@@ -785,21 +782,21 @@ public sealed class MainForm : Form
 					{
 						if (moveReader.HasLine())
 						{
-							string text8 = moveReader.GetKey();
-							string text9 = moveReader.GetValue();
+							string directoryFrom = moveReader.GetKey();
+							string directoryTo = moveReader.GetValue();
 							try
 							{
 								MainForm.WriteLog(string.Concat(new string[]
 								{
 									ResourceStrings.DecodeString(1333249271),
-									text8,
+									directoryFrom,
 									ResourceStrings.DecodeString(1333249199),
-									text9,
+									directoryTo,
 									ResourceStrings.DecodeString(1333249170)
 								}));
-								if (MainForm.IsInsideAppFolder(text8) && MainForm.IsInsideAppFolder(text9))
+								if (MainForm.IsInsideAppFolder(directoryFrom) && MainForm.IsInsideAppFolder(directoryTo))
 								{
-									Directory.Move(AppState.AppFolder + text8, AppState.AppFolder + text9);
+									Directory.Move(AppState.AppFolder + directoryFrom, AppState.AppFolder + directoryTo);
 								}
 							}
 							catch
@@ -825,11 +822,11 @@ public sealed class MainForm : Form
 				File.Delete(AppState.AppFolder + ResourceStrings.DecodeString(1333249081));
 				File.Delete(AppState.AppFolder + ResourceStrings.DecodeString(1333263733));
 				File.Move(AppState.AppFolder + ResourceStrings.DecodeString(1333264215), AppState.AppFolder + ResourceStrings.DecodeString(1333263733));
-				this.SetStatusText(ResourceStrings.DecodeString(1333249302) + text);
+				this.SetStatusText(ResourceStrings.DecodeString(1333249302) + remoteVersion);
 				this.SetWindowTitle(ResourceStrings.DecodeString(1333249379));
-				MainForm.currentVersion = text;
+				MainForm.currentVersion = remoteVersion;
 				this.SetVersionText(MainForm.currentVersion);
-				if (flag2)
+				if (launcherUpdated)
 				{
 					MainForm.WriteLog(ResourceStrings.DecodeString(1333249360));
 					this.SetStatusText(ResourceStrings.DecodeString(1333249416));
