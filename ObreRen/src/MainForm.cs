@@ -256,31 +256,31 @@ public sealed class MainForm : Form
 		try
 		{
 			ItemRegistry.bj();
-			string text = ItemRegistry.bj(ResourceStrings.DecodeString(1333261057));
-			if (text != string.Empty)
+			string countText = ItemRegistry.bj(ResourceStrings.DecodeString(1333261057));
+			if (countText != string.Empty)
 			{
-				int num = Convert.ToInt32(text);
-				if (this.lastPlayerCount != num && this.trayIcon.Visible)
+				int playerCount = Convert.ToInt32(countText);
+				if (this.lastPlayerCount != playerCount && this.trayIcon.Visible)
 				{
-					if (num == 1)
+					if (playerCount == 1)
 					{
 						this.trayIcon.ShowBalloonTip(2500, string.Empty, ResourceStrings.DecodeString(1333261173), ToolTipIcon.None);
 					}
 					else
 					{
-						this.trayIcon.ShowBalloonTip(2500, string.Empty, string.Format(ResourceStrings.DecodeString(1333261146), num), ToolTipIcon.None);
+						this.trayIcon.ShowBalloonTip(2500, string.Empty, string.Format(ResourceStrings.DecodeString(1333261146), playerCount), ToolTipIcon.None);
 					}
 				}
-				this.lastPlayerCount = num;
-				if (num == 1)
+				this.lastPlayerCount = playerCount;
+				if (playerCount == 1)
 				{
 					this.SetPlayersText(ResourceStrings.DecodeString(1333261227));
-					this.trayIcon.Text = string.Format(ResourceStrings.DecodeString(1333261306), num);
+					this.trayIcon.Text = string.Format(ResourceStrings.DecodeString(1333261306), playerCount);
 				}
 				else
 				{
-					this.SetPlayersText(string.Format(ResourceStrings.DecodeString(1333261253), num));
-					this.trayIcon.Text = string.Format(ResourceStrings.DecodeString(1333263376), num);
+					this.SetPlayersText(string.Format(ResourceStrings.DecodeString(1333261253), playerCount));
+					this.trayIcon.Text = string.Format(ResourceStrings.DecodeString(1333263376), playerCount);
 				}
 			}
 			else
@@ -1127,7 +1127,7 @@ public sealed class MainForm : Form
 	private bool SaveOptions()
 	{
 		int width = 0;
-		int num = 0;
+		int height = 0;
 		if (!this.resolutionBox.SelectedItem.ToString().Equals(string.Empty) && this.resolutionBox.SelectedItem.ToString().Contains(ResourceStrings.DecodeString(1333256776)))
 		{
 			string[] array = this.resolutionBox.SelectedItem.ToString().Split(new char[]
@@ -1137,10 +1137,10 @@ public sealed class MainForm : Form
 			if (array.Length == 2)
 			{
 				width = Convert.ToInt32(array[0]);
-				num = Convert.ToInt32(array[1]);
+				height = Convert.ToInt32(array[1]);
 			}
 		}
-		if (width == 0 || num == 0)
+		if (width == 0 || height == 0)
 		{
 			new MessageDialog(80, 200, ResourceStrings.DecodeString(1333248820), ResourceStrings.DecodeString(1333248795), MessageBoxButtons.OK).ShowDialog();
 			return false;
@@ -1173,7 +1173,7 @@ public sealed class MainForm : Form
 		{
 			File.Delete(AppState.AppFolder + ResourceStrings.DecodeString(1333263555));
 		}
-		return Settings.GetInstance().SaveSettings(width, num, this.scale, updateChecked, creditsChecked);
+		return Settings.GetInstance().SaveSettings(width, height, this.scale, updateChecked, creditsChecked);
 	}
 
 	private void UpdateButton_Click(object sender, EventArgs e)
@@ -1349,19 +1349,19 @@ public sealed class MainForm : Form
 			{
 				this.trayIcon.Visible = true;
 				Thread.Sleep(10);
-				Process[] array = Process.GetProcessesByName(ResourceStrings.DecodeString(1333258296));
-				bool flag = true;
-				if (array.GetLength(0) > 0)
+				Process[] processes = Process.GetProcessesByName(ResourceStrings.DecodeString(1333258296));
+				bool gameExited = true;
+				if (processes.GetLength(0) > 0)
 				{
-					for (int i = 0; i < array.GetLength(0); i++)
+					for (int i = 0; i < processes.GetLength(0); i++)
 					{
-						if (array[i].MainModule.FileName.ToLower() == Application.StartupPath.ToLower() + ResourceStrings.DecodeString(1333258282).ToLower())
+						if (processes[i].MainModule.FileName.ToLower() == Application.StartupPath.ToLower() + ResourceStrings.DecodeString(1333258282).ToLower())
 						{
-							flag = false;
+							gameExited = false;
 						}
 					}
 				}
-				if (flag)
+				if (gameExited)
 				{
 					Application.Exit();
 				}
