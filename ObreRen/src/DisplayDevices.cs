@@ -36,7 +36,7 @@ internal sealed class DisplayDevices
     /// Enumerates display modes and stores them into a list.
     /// </summary>
     /// <returns></returns>  
-    private static List<DeviceMode> EnumerateDevices()
+    private static List<DeviceMode> EnumerateModes()
     {
         List<DeviceMode> devices = new List<DeviceMode>();
         DeviceMode devMode = new DeviceMode();
@@ -58,7 +58,7 @@ internal sealed class DisplayDevices
     /// <returns></returns>
     public static List<string> GetResolutions(int minX, int minY, int bitsPerPel)
     {
-        List<DeviceMode> currentResolutions = EnumerateDevices();
+        List<DeviceMode> currentResolutions = EnumerateModes();
         List<PairKey> ret = new List<PairKey>();
 
         for (int i = 0; i < currentResolutions.Count; i++)
@@ -76,11 +76,11 @@ internal sealed class DisplayDevices
         // Sort the array.
         ret.Sort();
 
-        List<string> newretarray = new List<string>();
+        List<string> resolutions = new List<string>();
         foreach (PairKey res in ret)
-            newretarray.Add(res.ToString());
+            resolutions.Add(res.ToString());
 
-        return newretarray;
+        return resolutions;
     }
 
     public struct DeviceMode
@@ -135,10 +135,10 @@ internal sealed class DisplayDevices
         {
             this.Size = 0;
             this.StateFlags = flags;
-            this.DeviceName = new string((char)32, 32);
-            this.DeviceString = new string((char)32, 128);
-            this.DeviceID = new string((char)32, 128);
-            this.DeviceKey = new string((char)32, 128);
+            this.DeviceName = new string(' ', 32);
+            this.DeviceString = new string(' ', 128);
+            this.DeviceID = new string(' ', 128);
+            this.DeviceKey = new string(' ', 128);
             this.Size = Marshal.SizeOf(this);
         }
     }

@@ -50,7 +50,7 @@ public static class HashUtils
 	text = text[0].ToString().ToUpper() + text.Substring(1);
 	return text;
   }
-  public static void RegisterShellOpen(string argument) {
+  public static void RunShellOpenCommand(string argument) {
 	string quote = "\"";
 	string original = argument;
 	RegistryKey key;
