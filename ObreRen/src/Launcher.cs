@@ -21,7 +21,7 @@ public static partial class ItemRegistry
     public static List<RegistryItem> Items = new List<RegistryItem>();
 }
 
-public sealed partial class RegistryItem
+public sealed class RegistryItem
 {
     public RegistryItem(string name)
     {
@@ -90,7 +90,7 @@ internal sealed class AppState
     }
 }
 
-public sealed partial class FileDownload
+public sealed class FileDownload
 {
     private string URLForResource;
 
@@ -821,7 +821,7 @@ internal enum IniEscapeType
     OnOff
 }
 
-internal sealed partial class IniSection
+internal sealed class IniSection
 {
     /// <summary>
     /// Keys, LowerCaseKeys and Values are parallel lists and must stay the same length, index for
@@ -1141,7 +1141,7 @@ internal sealed partial class IniSection
         return outputTable;
     }
 
-    private sealed partial class KeyMatcher
+    private sealed class KeyMatcher
     {
         public string key;
 
@@ -1152,7 +1152,7 @@ internal sealed partial class IniSection
     }
 }
 
-internal sealed partial class IniFile
+internal sealed class IniFile
 {
     private string FilePath;
 
@@ -1773,7 +1773,7 @@ internal sealed partial class IniFile
         return true;
     }
 
-    private sealed partial class SectionMatcher
+    private sealed class SectionMatcher
     {
         public string sectionName;
 
@@ -1783,7 +1783,7 @@ internal sealed partial class IniFile
         }
     }
 
-    private sealed partial class SectionFinder
+    private sealed class SectionFinder
     {
         public string targetName;
 

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Handles suspending and resuming Dwarf Fortress.
 /// </summary>
-public static partial class ThreadSuspension
+public static class ThreadSuspension
 {
     [Flags]
     public enum ThreadAccess : int
