@@ -90,12 +90,12 @@ public sealed class MainForm : Form
 
 	private void MainForm_Load(object sender, EventArgs e)
 	{
-		Process[] array = Process.GetProcessesByName(ResourceStrings.DecodeString(1333258296));
-		if (array.GetLength(0) > 0)
+		Process[] processes = Process.GetProcessesByName(ResourceStrings.DecodeString(1333258296));
+		if (processes.GetLength(0) > 0)
 		{
-			for (int i = 0; i < array.GetLength(0); i++)
+			for (int i = 0; i < processes.GetLength(0); i++)
 			{
-				if (array[i].MainModule.FileName.ToLower() == Application.StartupPath.ToLower() + ResourceStrings.DecodeString(1333258282).ToLower())
+				if (processes[i].MainModule.FileName.ToLower() == Application.StartupPath.ToLower() + ResourceStrings.DecodeString(1333258282).ToLower())
 				{
 					new MessageDialog(118, 340, ResourceStrings.DecodeString(1333258267) + Environment.NewLine + ResourceStrings.DecodeString(1333258329) + Environment.NewLine + ResourceStrings.DecodeString(1333258373), ResourceStrings.DecodeString(1333258447), MessageBoxButtons.OK).ShowDialog();
 					Environment.Exit(0);
@@ -486,8 +486,8 @@ public sealed class MainForm : Form
 							MainForm.WriteLog(ResourceStrings.DecodeString(1333263992) + reader.GetKey());
 							if (list[list.Count - 1].GetName() != ResourceStrings.DecodeString(1333261677) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263967)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263940)) && !list[list.Count - 1].GetName().Contains(ResourceStrings.DecodeString(1333263945)) && !AppState.IsOpenMode)
 							{
-								string text = FileUtils.ComputeFileHash(reader.GetKey());
-								if (text != list[list.Count - 1].GetHash())
+								string currentHash = FileUtils.ComputeFileHash(reader.GetKey());
+								if (currentHash != list[list.Count - 1].GetHash())
 								{
 									MainForm.WriteLog(ResourceStrings.DecodeString(1333264057) + list[list.Count - 1].GetName());
 									this.MarkChanged(list[list.Count - 1].GetSize());
@@ -1072,17 +1072,17 @@ public sealed class MainForm : Form
 		{
 			if (new MessageDialog(110, 455, ResourceStrings.DecodeString(1333248558) + Environment.NewLine + ResourceStrings.DecodeString(1333248503), ResourceStrings.DecodeString(1333248452), MessageBoxButtons.YesNo).ShowDialog() == DialogResult.OK)
 			{
-				int num = FileDownload.cp(ResourceStrings.DecodeString(1333258062));
-				if (AppState.DownloadQueue[num].Running)
+				int changesIndex = FileDownload.cp(ResourceStrings.DecodeString(1333258062));
+				if (AppState.DownloadQueue[changesIndex].Running)
 				{
-					AppState.DownloadQueue[num].Client.CancelAsync();
-					AppState.DownloadQueue[num].Client.Dispose();
+					AppState.DownloadQueue[changesIndex].Client.CancelAsync();
+					AppState.DownloadQueue[changesIndex].Client.Dispose();
 				}
-				int num2 = FileDownload.cp(ResourceStrings.DecodeString(1333258003));
-				if (AppState.DownloadQueue[num2].Running)
+				int creditsIndex = FileDownload.cp(ResourceStrings.DecodeString(1333258003));
+				if (AppState.DownloadQueue[creditsIndex].Running)
 				{
-					AppState.DownloadQueue[num2].Client.CancelAsync();
-					AppState.DownloadQueue[num2].Client.Dispose();
+					AppState.DownloadQueue[creditsIndex].Client.CancelAsync();
+					AppState.DownloadQueue[creditsIndex].Client.Dispose();
 				}
 				Environment.Exit(0);
 				return;
@@ -1380,10 +1380,10 @@ public sealed class MainForm : Form
 		DialogResult dialogResult = new MessageDialog(155, 450, ResourceStrings.DecodeString(1333250272) + '\n' + ResourceStrings.DecodeString(1333250308) + '\n' + ResourceStrings.DecodeString(1333250489) + '\n' + '\n' + ResourceStrings.DecodeString(1333250447), ResourceStrings.DecodeString(1333250528), MessageBoxButtons.YesNo).ShowDialog();
 		if (dialogResult == DialogResult.OK)
 		{
-			int num = FileDownload.cp(ResourceStrings.DecodeString(1333258062));
-			AppState.DownloadQueue[num].Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.ChangesDownload_ProgressChanged);
-			AppState.DownloadQueue[num].Client.DownloadFileCompleted += new AsyncCompletedEventHandler(this.ChangesDownload_Completed);
-			AppState.DownloadQueue[num].cp();
+			int index = FileDownload.cp(ResourceStrings.DecodeString(1333258062));
+			AppState.DownloadQueue[index].Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.ChangesDownload_ProgressChanged);
+			AppState.DownloadQueue[index].Client.DownloadFileCompleted += new AsyncCompletedEventHandler(this.ChangesDownload_Completed);
+			AppState.DownloadQueue[index].cp();
 			this.changesLabel.Text = ResourceStrings.DecodeString(1333250500);
 			this.SetWindowTitle(ResourceStrings.DecodeString(1333250618));
 			this.changesButton.Visible = false;
@@ -1425,10 +1425,10 @@ public sealed class MainForm : Form
 		DialogResult dialogResult = new MessageDialog(170, 450, ResourceStrings.DecodeString(1333250628) + '\n' + '\n' + ResourceStrings.DecodeString(1333250791) + '\n' + ResourceStrings.DecodeString(1333250836) + '\n' + '\n' + ResourceStrings.DecodeString(1333250447), ResourceStrings.DecodeString(1333250528), MessageBoxButtons.YesNo).ShowDialog();
 		if (dialogResult == DialogResult.OK)
 		{
-			int num = FileDownload.cp(ResourceStrings.DecodeString(1333258003));
-			AppState.DownloadQueue[num].Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.CreditsDownload_ProgressChanged);
-			AppState.DownloadQueue[num].Client.DownloadFileCompleted += new AsyncCompletedEventHandler(this.CreditsDownload_Completed);
-			AppState.DownloadQueue[num].cp();
+			int index = FileDownload.cp(ResourceStrings.DecodeString(1333258003));
+			AppState.DownloadQueue[index].Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.CreditsDownload_ProgressChanged);
+			AppState.DownloadQueue[index].Client.DownloadFileCompleted += new AsyncCompletedEventHandler(this.CreditsDownload_Completed);
+			AppState.DownloadQueue[index].cp();
 			this.creditsButton.Visible = false;
 			this.creditsBar.Visible = true;
 			this.creditsPercentLabel.Visible = true;

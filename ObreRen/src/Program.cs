@@ -19,7 +19,7 @@ internal static class Program
 
         // When the application crashes (which happens often in testing my beta),
         // this should help
-        AppDomain.CurrentDomain.UnhandledException += UHExceptionHandler;
+        AppDomain.CurrentDomain.UnhandledException += UnhandledExceptionHandler;
 
         File.Delete(AppState.AppFolder + "errolog.txt");
 
@@ -80,7 +80,7 @@ internal static class Program
         Application.Run(new MainForm(false));
     }
 
-    private static void UHExceptionHandler(object sender, UnhandledExceptionEventArgs e)
+    private static void UnhandledExceptionHandler(object sender, UnhandledExceptionEventArgs e)
     {
         Exception error = (Exception)e.ExceptionObject;
 
